@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+public class RespawnID : MonoBehaviour {
+
+    public int id;
+}
