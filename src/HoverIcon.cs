@@ -28,7 +28,7 @@ public class HoverIcon : MonoBehaviour {
                 // Healing needs both healMode and a left click while the icon is hovered.
                 if(Input.GetMouseButtonDown(0))
                 {
-                    HealPartyMember();
+                    HealPartyMember(GetComponentInParent<UpdateStatsScreen>(), id);
                 }
                 
             }
@@ -62,13 +62,13 @@ public class HoverIcon : MonoBehaviour {
     }
 
     /// <summary>
-    /// Applies the selected berry to this member, consumes it from the slot and the inventory, then
-    /// refreshes the screen.
+    /// Applies the berry selected on the stats screen to member id, consumes it from the slot and
+    /// the inventory, then refreshes the screen. Also used by InventoryManager.
     /// </summary>
-    private void HealPartyMember()
+    public static void HealPartyMember(UpdateStatsScreen screen, int id)
     {
 
-        if(GetComponentInParent<UpdateStatsScreen>().selectedSlot.heldItem.itemID == 0)
+        if(screen.selectedSlot.heldItem.itemID == 0)
         {
             //full heal the party member
             PartyDatabase.instance.members[id].memberCurrentHealth = PartyDatabase.instance.members[id].memberHealth;
@@ -76,7 +76,7 @@ public class HoverIcon : MonoBehaviour {
 
         // Berry 1 heals 5 and is capped at max. For example, 7 of 10 health becomes 12 and is then
         // clamped to 10.
-        if(GetComponentInParent<UpdateStatsScreen>().selectedSlot.heldItem.itemID == 1)
+        if(screen.selectedSlot.heldItem.itemID == 1)
         {
             PartyDatabase.instance.members[id].memberCurrentHealth += 5;
             if(PartyDatabase.instance.members[id].memberCurrentHealth >= PartyDatabase.instance.members[id].memberHealth)
@@ -86,16 +86,16 @@ public class HoverIcon : MonoBehaviour {
         }
 
 
-        GetComponentInParent<UpdateStatsScreen>().highLightedSlotSprite.SetActive(false);
-        GetComponentInParent<UpdateStatsScreen>().selectedItemSprite.SetActive(false);
+        screen.highLightedSlotSprite.SetActive(false);
+        screen.selectedItemSprite.SetActive(false);
         // The slot and the CurrentInventory arrays must both be cleared so the berry doesn't
         // reappear when the inventory is redrawn.
-        GetComponentInParent<UpdateStatsScreen>().selectedSlot.heldItem = null;
+        screen.selectedSlot.heldItem = null;
 
-        CurrentInventory.instance.currentItems[GetComponentInParent<UpdateStatsScreen>().selectedSlot.slotId] = null;
-        CurrentInventory.instance.slotFilled[GetComponentInParent<UpdateStatsScreen>().selectedSlot.slotId] =  false;
+        CurrentInventory.instance.currentItems[screen.selectedSlot.slotId] = null;
+        CurrentInventory.instance.slotFilled[screen.selectedSlot.slotId] =  false;
         //when clicking refresh as if u just opened the stats screen
-        GetComponentInParent<UpdateStatsScreen>().OpenStatsScreen();
+        screen.OpenStatsScreen();
 
 
     }

@@ -48,7 +48,7 @@ public class PickupClass : MonoBehaviour, ICollectable {
 
 		// Adds the item only if some slot is free; with a full inventory the pickup stays visible
 		// and active.
-		for (int i=0; i<CurrentInventory.instance.slotFilled.Length; i++){
+		for (int i=0; i<CurrentInventory.instance.slotFilled.Count; i++){
 			if (!CurrentInventory.instance.slotFilled[i]){
 				CurrentInventory.instance.AddItemToInventory(pickupID);
 				GetComponentInChildren<MeshRenderer>().enabled = false;
