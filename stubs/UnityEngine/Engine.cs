@@ -227,6 +227,35 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A script's serialized fields are never null in the engine: strings start empty, lists and
+    /// arrays empty, serializable classes as new objects.
+    /// </summary>
+    internal static class Serialization
+    {
+        internal static bool IsSerialized(FieldInfo f) => f.IsPublic && !f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly;
+
+        internal static void FillDefaults(object target, int depth)
+        {
+            Type type = target.GetType();
+            if (type.Assembly == typeof(Object).Assembly || depth > 6) return;
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object value = Activator.CreateInstance(t);
+                    FillDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+    }
+
     /// <summary>Copies a tree of game objects as Instantiate does.</summary>
     internal static class Cloner
     {
@@ -276,7 +305,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engineType && (!f.IsPublic || f.IsNotSerialized || f.IsInitOnly)) continue;
+                    if (!engineType && !Serialization.IsSerialized(f)) continue;
                     f.SetValue(copy, CopyValue(f.GetValue(source), map));
                 }
             }
@@ -304,7 +333,7 @@ namespace UnityEngine
             {
                 object copy = Activator.CreateInstance(type, true);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
-                    if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(copy, CopyValue(f.GetValue(value), map));
+                    if (Serialization.IsSerialized(f)) f.SetValue(copy, CopyValue(f.GetValue(value), map));
                 return copy;
             }
             return value;

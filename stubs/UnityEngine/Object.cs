@@ -142,6 +142,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             T c = (T)Activator.CreateInstance(typeof(T), true);
+            Serialization.FillDefaults(c, 0);
             c.gameObject = this;
             components.Add(c);
             Engine.Register(c);
