@@ -72,6 +72,9 @@ namespace UnityEngine
 
         internal static void Frame(float step)
         {
+            // A load asked for between frames (a UI event the host sends) takes effect before this
+            // frame's scripts run, as the engine loads it before the next frame.
+            LoadPendingScene();
             frame++;
             Time.deltaTime = step * Time.timeScale;
             time += Time.deltaTime;
@@ -110,15 +113,18 @@ namespace UnityEngine
                 Lifecycle.DestroyNow(d.obj);
             }
 
-            if (pendingScene != null)
-            {
-                string next = pendingScene;
-                pendingScene = null;
-                foreach (GameObject go in objects.Where(g => g.InScene && g.transform.parent == null && !g.keepOnLoad).ToList())
-                    Lifecycle.DestroyNow(go);
-                sceneName = next;
-                SceneManager.RaiseLoaded();
-            }
+            LoadPendingScene();
+        }
+
+        static void LoadPendingScene()
+        {
+            if (pendingScene == null) return;
+            string next = pendingScene;
+            pendingScene = null;
+            foreach (GameObject go in objects.Where(g => g.InScene && g.transform.parent == null && !g.keepOnLoad).ToList())
+                Lifecycle.DestroyNow(go);
+            sceneName = next;
+            SceneManager.RaiseLoaded();
         }
     }
 
