@@ -6,16 +6,21 @@ using UnityEngine;
 public class SaveNotification : MonoBehaviour
 {
     private float duration = 3f;
+    private float shownFor;
 
     public void DisplayNotification()
     {
         // A second save restarts the timer, so the newest message gets its full time.
-        CancelInvoke();
-        Invoke("HideNotification", duration);
+        shownFor = 0;
     }
 
-    void HideNotification()
+    // Counts real time: the message shows on the rest panel, where the game is paused.
+    void Update()
     {
-        gameObject.SetActive(false);
+        shownFor += Time.unscaledDeltaTime;
+        if (shownFor >= duration)
+        {
+            gameObject.SetActive(false);
+        }
     }
 }

@@ -60,4 +60,68 @@ public class SaveAndPauseTests : GameTest
         Assert.True(GameObject.Find("Berry1").GetComponent<PickupClass>().enabled);
         Assert.Empty(Host.Errors);
     }
+
+    /// <summary>Level One, as reached from the menu, with the player standing in rest point 3.</summary>
+    static PauseMenu AtRestPoint()
+    {
+        Host.LoadScene("Level One");
+        World.SaveManager();
+        PauseMenu menu = World.Level(Vector3.zero);
+        World.RestPoint(menu, 3, "- Old Oak -", new Vector3(1, 0, 0));
+        Host.Run(0.05f);
+        return menu;
+    }
+
+    [Fact]
+    public void J15_RestPoint_SetsCheckpointHealsPartyAndOpensRestPanel()
+    {
+        PauseMenu menu = AtRestPoint();
+        Assert.NotNull(GameObject.Find("RestPrompt"));
+        List<Partymember> members = PartyDatabase.instance.members;
+        members[0].memberCurrentHealth = 2;
+        members[1].inParty = true;
+        members[1].memberCurrentHealth = 0;
+        members[2].memberCurrentHealth = 1;
+
+        Host.Press(KeyCode.E);
+        Host.Step();
+
+        LastCheckpointEncountered checkpoint = GameObject.Find("Player").GetComponent<LastCheckpointEncountered>();
+        Assert.Equal((3, "- Old Oak -"), (checkpoint.lastCheckpointVisited, checkpoint.lastCheckpointName));
+        Assert.Equal(new[] { 10, 11, 1 }, members.GetRange(0, 3).ConvertAll(m => m.memberCurrentHealth));
+        Assert.True(menu.restPanel.activeSelf && menu.restMenuUp);
+        Assert.Equal("- Old Oak -", GameObject.Find("Location").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(GameObject.Find("Player").GetComponent<NavMeshMovement>().enabled);
+    }
+
+    [Fact]
+    public void J07_SaveAtRestPoint_WritesSlotShowsNoticeThatHidesItself()
+    {
+        PauseMenu menu = AtRestPoint();
+        Host.Press(KeyCode.E);
+        Host.Step();
+
+        World.Click("Save Game");
+        Assert.True(menu.savePanel.activeSelf && menu.saveMenuUp && !menu.restPanel.activeSelf);
+        World.Click("SaveSlot2");
+
+        PlayerData data;
+        using (FileStream file = File.OpenRead(SavePath("Slot2.fox"))) data = (PlayerData)new BinaryFormatter().Deserialize(file);
+        Assert.Equal(("Level One", 3, "- Old Oak -"), (data.loadedLevelName, data.checkPointID, data.checkPointName));
+        Assert.Equal(9, data.partyMembersCollected.Count);
+        Assert.True(menu.restPanel.activeSelf && !menu.savePanel.activeSelf);
+        Assert.True(menu.saveSuccessfulText.activeSelf);
+        Host.Run(3.5f);
+        Assert.False(menu.saveSuccessfulText.activeSelf);
+
+        World.Click("Save Game");
+        World.Click("Back");
+        Assert.True(menu.restPanel.activeSelf && menu.restMenuUp && !menu.saveMenuUp);
+        World.Click("Continue Without Saving");
+        Assert.False(menu.restPanel.activeSelf || menu.restMenuUp || menu.pauseMenuUp);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(GameObject.Find("Player").GetComponent<NavMeshMovement>().enabled);
+        Assert.Empty(Host.Errors);
+    }
 }

@@ -39,14 +39,17 @@ public static class World
     public static T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component =>
         Obj(name, parent, active).AddComponent<T>();
 
-    /// <summary>A UI button whose click calls action, as its On Click list would.</summary>
-    public static Button Button(string name, GameObject parent, Action action)
+    /// <summary>Makes go a UI button whose click calls action, as its On Click list would.</summary>
+    public static Button Button(GameObject go, Action action)
     {
-        Button button = Add<Button>(name, parent);
-        button.gameObject.AddComponent<Image>();
+        go.AddComponent<Image>();
+        Button button = go.AddComponent<Button>();
         if (action != null) button.onClick.AddListener(() => action());
         return button;
     }
+
+    /// <summary>Clicks the active button of that name.</summary>
+    public static void Click(string name) => GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
 
     /// <summary>Builds the scene's objects whenever that scene loads, as the engine would.</summary>
     public static void OnLoad(string scene, Action build) =>
@@ -161,19 +164,19 @@ public static class World
         {
             PauseMenuItems item = Obj(items[i], pausePanel).AddComponent<PauseMenuItems>();
             item.pauseMenuIndex = i;
-            Button(items[i], item.gameObject, item.OnClick);
+            Button(item.gameObject, item.OnClick);
         }
         Obj("SettingsPanel", root, false).AddComponent<ApplyChanges>();
 
         menu.restPanel = Obj("RestPanel", root, false);
         Add<Text>("Location", menu.restPanel);
         menu.savePanel = SavePanel(root);
-        SaveToSlotMenu toSlots = Obj("Save", menu.restPanel).AddComponent<SaveToSlotMenu>();
+        SaveToSlotMenu toSlots = Obj("Save Game", menu.restPanel).AddComponent<SaveToSlotMenu>();
         toSlots.saveFiles = menu.savePanel.GetComponent<PreviewSaveFiles>();
-        Button("Save", toSlots.gameObject, toSlots.OpenSaveSlotMenu);
-        ContinueWithoutSaving resume = Obj("Continue", menu.restPanel).AddComponent<ContinueWithoutSaving>();
+        Button(toSlots.gameObject, toSlots.OpenSaveSlotMenu);
+        ContinueWithoutSaving resume = Obj("Continue Without Saving", menu.restPanel).AddComponent<ContinueWithoutSaving>();
         resume.saveMenu = menu.restPanel;
-        Button("Continue", resume.gameObject, resume.Resume);
+        Button(resume.gameObject, resume.Resume);
 
         menu.saveSuccessfulText = Obj("SaveSuccessful", root, false);
         menu.saveSuccessfulText.AddComponent<Text>().text = "Game Saved!";
@@ -185,12 +188,12 @@ public static class World
         GameObject canvas = Obj("UI Button Canvas");
         ButtonManager buttons = canvas.AddComponent<ButtonManager>();
         buttons.statsScreen = stats;
-        buttons.buttons = new[] { Button("Inventory", canvas, buttons.OpenInventory).gameObject, Button("Guide", canvas, buttons.OpenGuide).gameObject };
+        buttons.buttons = new[] { Button(Obj("InventoryButton", canvas), buttons.OpenInventory).gameObject, Button(Obj("GuideButton", canvas), buttons.OpenGuide).gameObject };
         buttons.guide = Obj("Guide", canvas, false);
         GuideButtons pages = buttons.guide.AddComponent<GuideButtons>();
         pages.guideButtons = new GameObject[9];
         for (int i = 0; i < 9; i++) pages.guideButtons[i] = Obj("Page" + i, buttons.guide);
-        Button("Close", buttons.guide, buttons.CloseGuide);
+        Button(Obj("CloseGuide", buttons.guide), buttons.CloseGuide);
         menu.guideCanvas = canvas;
         return menu;
     }
@@ -214,17 +217,17 @@ public static class World
             slot.AddComponent<DeleteSave>().fileNumber = i + 1;
             SaveGameToSlot save = slot.AddComponent<SaveGameToSlot>();
             save.slotExtension = (i + 1) + ".fox";
-            Button(slot.name, slot, save.SaveGame).onClick.AddListener(slot.GetComponent<DeleteSave>().DeleteThis);
+            Button(slot, save.SaveGame).onClick.AddListener(slot.GetComponent<DeleteSave>().DeleteThis);
         }
         DeleteFileMode mode = Obj("Delete", panel).AddComponent<DeleteFileMode>();
         mode.saveButtons = preview.slots;
         mode.originalStrings = new string[3];
-        Button("Delete", mode.gameObject, mode.DeleteAFile);
+        Button(mode.gameObject, mode.DeleteAFile);
         foreach (GameObject slot in preview.slots) slot.GetComponent<DeleteSave>().deleteScript = mode;
         CloseSaveMenu back = Obj("Back", panel).AddComponent<CloseSaveMenu>();
         back.mode = mode;
         back.slots = preview.slots;
-        Button("Back", back.gameObject, back.BackToRestMenu);
+        Button(back.gameObject, back.BackToRestMenu);
         return panel;
     }
 
@@ -246,7 +249,7 @@ public static class World
         screen.itemDescriptionPanel = Obj("ItemDescription", stats, false);
         Add<Text>("Text", screen.itemDescriptionPanel);
         screen.useItemPanel = Obj("UseItemPanel", stats, false);
-        Button("UseButton", screen.useItemPanel, null);
+        Button(Obj("UseButton", screen.useItemPanel), null);
         screen.selectedItemSprite = Add<Image>("SelectedItem", stats, false).gameObject;
         screen.highLightedSlotSprite = Obj("HighlightedSlot", stats, false);
         for (int i = 0; i < Animals.Length; i++) UiSquare(Obj(Animals[i] + "Icon", stats, at: new Vector3(100 + 60 * i, 450))).AddComponent<HoverIcon>().id = i;

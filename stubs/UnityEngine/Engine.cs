@@ -76,6 +76,7 @@ namespace UnityEngine
             // frame's scripts run, as the engine loads it before the next frame.
             LoadPendingScene();
             frame++;
+            Time.unscaledDeltaTime = step;
             Time.deltaTime = step * Time.timeScale;
             time += Time.deltaTime;
             Input.BeginFrame();

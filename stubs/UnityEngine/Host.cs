@@ -59,6 +59,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.timeScale = 1f;
             Time.deltaTime = 0f;
+            Time.unscaledDeltaTime = 0f;
             Errors.Clear();
         }
 

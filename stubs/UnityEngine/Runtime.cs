@@ -33,6 +33,8 @@ namespace UnityEngine
     {
         /// <summary>The host's frame step times timeScale.</summary>
         public static float deltaTime { get; internal set; }
+        /// <summary>The host's frame step, whatever timeScale is.</summary>
+        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
 
