@@ -83,8 +83,7 @@ public class SaveAndPauseTests : GameTest
         members[1].memberCurrentHealth = 0;
         members[2].memberCurrentHealth = 1;
 
-        Host.Press(KeyCode.E);
-        Host.Step();
+        Press(KeyCode.E);
 
         LastCheckpointEncountered checkpoint = GameObject.Find("Player").GetComponent<LastCheckpointEncountered>();
         Assert.Equal((3, "- Old Oak -"), (checkpoint.lastCheckpointVisited, checkpoint.lastCheckpointName));
@@ -99,8 +98,7 @@ public class SaveAndPauseTests : GameTest
     public void J07_SaveAtRestPoint_WritesSlotShowsNoticeThatHidesItself()
     {
         PauseMenu menu = AtRestPoint();
-        Host.Press(KeyCode.E);
-        Host.Step();
+        Press(KeyCode.E);
 
         World.Click("Save Game");
         Assert.True(menu.savePanel.activeSelf && menu.saveMenuUp && !menu.restPanel.activeSelf);
@@ -122,6 +120,96 @@ public class SaveAndPauseTests : GameTest
         Assert.False(menu.restPanel.activeSelf || menu.restMenuUp || menu.pauseMenuUp);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(GameObject.Find("Player").GetComponent<NavMeshMovement>().enabled);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J08_PlayTime_RunsOutsideTheMainMenuOnly()
+    {
+        Host.LoadScene("Main Menu");
+        SaveManager save = World.SaveManager();
+        Host.Run(1f);
+        Assert.Equal(0f, save.localGameSeconds);
+
+        Host.LoadScene("Level One");
+        save.localGameMinutes = 59;
+        Host.Run(61f);
+
+        Assert.Equal((1f, 0f), (save.localGameHours, save.localGameMinutes));
+        Assert.InRange(save.localGameSeconds, 0.9f, 1.1f);
+    }
+
+    static PauseMenu InLevel()
+    {
+        Host.LoadScene("Level One");
+        PauseMenu menu = World.Level(Vector3.zero);
+        Host.Step();
+        return menu;
+    }
+
+    /// <summary>The key's frame and the next, so a panel it opened has started.</summary>
+    static void Press(KeyCode key)
+    {
+        Host.Press(key);
+        Host.Run(2 / 60f);
+    }
+
+    [Fact]
+    public void J10_PauseMenu_EscapeClosesTopLayerThenPausesResumesSettingsQuitAndMainMenu()
+    {
+        PauseMenu menu = InLevel();
+        GameObject pausePanel = menu.transform.GetChild(0).gameObject, settings = menu.transform.GetChild(1).gameObject;
+        NavMeshMovement movement = GameObject.Find("Player").GetComponent<NavMeshMovement>();
+        Press(KeyCode.Alpha1);
+        Assert.True(InventoryManager.instance.showInventory);
+
+        Press(KeyCode.Escape);
+        Assert.False(InventoryManager.instance.showInventory || pausePanel.activeSelf);
+        Press(KeyCode.Escape);
+        Assert.True(pausePanel.activeSelf && menu.pauseMenuUp && !movement.enabled);
+        Assert.Equal(0f, Time.timeScale);
+        World.Click("Continue");
+        Assert.False(pausePanel.activeSelf || menu.pauseMenuUp);
+        Assert.True(movement.enabled && Time.timeScale == 1f);
+
+        Press(KeyCode.Escape);
+        World.Click("Settings");
+        Assert.True(settings.activeSelf && !pausePanel.activeSelf);
+        Press(KeyCode.Escape);
+        Assert.True(pausePanel.activeSelf && !settings.activeSelf && menu.pauseMenuUp);
+        World.Click("Quit");
+        Assert.True(Host.QuitRequested);
+        World.Click("Main Menu");
+        Host.Step();
+        Assert.Equal("Main Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J11_Guide_OpensOnKey2ShowsPagesAndClosesBeforeThePauseMenu()
+    {
+        PauseMenu menu = InLevel();
+        ButtonManager canvas = GameObject.Find("UI Button Canvas").GetComponent<ButtonManager>();
+        GameObject[] pages = canvas.guide.GetComponent<GuideButtons>().guideButtons;
+        int[] Shown() => System.Array.FindAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 }, i => pages[i].activeSelf);
+
+        Press(KeyCode.Alpha2);
+        Assert.True(canvas.guide.activeSelf && menu.guideUp && Time.timeScale == 0f);
+        Assert.Equal(new[] { 5 }, Shown());
+        canvas.guide.GetComponent<GuideButtons>().Flanking();
+        Assert.Equal(new[] { 6 }, Shown());
+        Press(KeyCode.Alpha2);
+        Assert.False(canvas.guide.activeSelf || menu.guideUp);
+        Assert.Equal(1f, Time.timeScale);
+
+        World.Click("GuideButton");
+        Press(KeyCode.Escape);
+        Assert.False(canvas.guide.activeSelf || menu.pauseMenuUp);
+        Press(KeyCode.Escape);
+        Press(KeyCode.Alpha2);
+        Assert.False(canvas.guide.activeSelf);
+        Assert.True(menu.pauseMenuUp);
         Assert.Empty(Host.Errors);
     }
 }
