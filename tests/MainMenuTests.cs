@@ -1,8 +1,54 @@
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
-public class MainMenuTests : GameTest
+/// <summary>Starts the example's Main Menu scene as its host does and drives it as a player would.</summary>
+public abstract class MenuTest : GameTest
+{
+    protected static void StartMenu()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Main Menu") MainMenuScene.Build(); };
+        Host.LoadScene("Main Menu");
+        Host.Step();
+    }
+
+    /// <summary>Hovers menu item 0-3 (x 512, y 438 down in steps of 100), clicks it and waits out the panel's delay.</summary>
+    protected static void ClickItem(int index)
+    {
+        Host.MouseAt(512, 438 - 100 * index);
+        Host.Step();
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.2f);
+    }
+
+    protected static GameObject Find(string name) => GameObject.Find(name);
+
+    /// <summary>A press on an active, interactable UI button, then one frame.</summary>
+    protected static void Press(string name)
+    {
+        Button button = Find(name).GetComponent<Button>();
+        Assert.True(button.interactable);
+        button.onClick.Invoke();
+        Host.Step();
+    }
+
+    protected static GameObject Child(string slot, int index) => Find(slot).transform.GetChild(index).gameObject;
+
+    protected static string Label(string slot, int index) => Child(slot, index).GetComponent<Text>().text;
+
+    protected void WriteSave(int slot, PlayerData data)
+    {
+        Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
+        using FileStream file = File.Create(SavePath("Slot" + slot + ".fox"));
+        new BinaryFormatter().Serialize(file, data);
+    }
+}
+
+public class MainMenuTests : MenuTest
 {
     [Fact]
     public void J01_Start_WritesFirstRunSettingsAndRemovesLeftOverQuickSave()
@@ -21,4 +67,52 @@ public class MainMenuTests : GameTest
         Assert.True(Directory.Exists(Path.Combine(dataPath, "saves")));
         Assert.False(File.Exists(SavePath("Slot1.foxtemp")));
     }
+
+    [Fact]
+    public void J02_J03_NewGameItemOpensPreviewedPanel_Slot1NewGameSavesAndStartsPrologue()
+    {
+        WriteSave(2, new PlayerData { checkPointName = "- Den -" });
+        StartMenu();
+
+        ClickItem(0);
+
+        Assert.Equal(new Vector3(2, 3, 0), Find("Pointer").transform.position);
+        Assert.Equal("- Den -", Label("NewGameSlot2", 0));
+        Press("NewGameSlot1");
+        using (FileStream file = File.OpenRead(SavePath("Slot1.fox")))
+        {
+            PlayerData data = (PlayerData)new BinaryFormatter().Deserialize(file);
+            Assert.Equal(("- Tutorial Grove -", "Level One"), (data.checkPointName, data.loadedLevelName));
+        }
+        Assert.Equal("PrologueScene", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J02_ItemsOpenPanels_BackButtonsAndEscapeCloseThem_QuitItemQuits()
+    {
+        StartMenu();
+        Host.MouseAt(0, 0);
+        Host.Step();
+        Assert.Null(Find("Pointer"));
+
+        ClickItem(1);
+        ClickItem(2); // items under an open panel do not react
+        Assert.Null(Find("SettingsPanel"));
+        Press("LoadBack");
+        Assert.Null(Find("LoadPanel"));
+        ClickItem(2);
+        Press("SettingsBack");
+        Assert.Null(Find("SettingsPanel"));
+        ClickItem(0);
+        Host.Press(KeyCode.Escape);
+        Host.Step();
+        Assert.Null(Find("NewGamePanel"));
+        Assert.False(Host.QuitRequested);
+        ClickItem(3);
+
+        Assert.True(Host.QuitRequested);
+        Assert.Empty(Host.Errors);
+    }
+
 }
