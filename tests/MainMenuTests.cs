@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -113,6 +114,22 @@ public class MainMenuTests : MenuTest
 
         Assert.True(Host.QuitRequested);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J04_LoadPanelPreviewsSavedSlot_EmptySlotsCannotBeClicked()
+    {
+        List<bool> party = Enumerable.Repeat(false, 9).ToList();
+        party[0] = party[1] = true;
+        WriteSave(2, new PlayerData { checkPointName = "- Den -", checkPointID = 2, gameHours = 1, gameMinutes = 5, partyMembersCollected = party, isGameComplete = true });
+        StartMenu();
+
+        ClickItem(1);
+
+        Assert.Equal(("- Den -", "1h : 5m"), (Label("LoadSlot2", 0), Label("LoadSlot2", 1)));
+        // Child 2 the fox, 3 past the first checkpoint, 8 party member 1, 12 game complete.
+        Assert.Equal(new[] { 2, 3, 8, 12 }, Enumerable.Range(2, 11).Where(c => Child("LoadSlot2", c).activeSelf));
+        Assert.Equal(new[] { false, true, false }, new[] { 1, 2, 3 }.Select(n => Find("LoadSlot" + n).GetComponent<Button>().interactable));
     }
 
 }
