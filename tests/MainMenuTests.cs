@@ -132,4 +132,23 @@ public class MainMenuTests : MenuTest
         Assert.Equal(new[] { false, true, false }, new[] { 1, 2, 3 }.Select(n => Find("LoadSlot" + n).GetComponent<Button>().interactable));
     }
 
+    [Fact]
+    public void J06_DeleteModeClickRemovesSaveAndEmptiesSlot()
+    {
+        WriteSave(1, new PlayerData { checkPointName = "- Den -", gameHours = 1 });
+        StartMenu();
+        ClickItem(1);
+
+        Press("DeleteButton");
+        Assert.EndsWith("(Delete?) </color>", Label("LoadSlot1", 0));
+        Assert.Equal("Save Slot 2", Label("LoadSlot2", 0)); // an empty slot is left alone
+        Press("LoadSlot1");
+
+        Assert.False(File.Exists(SavePath("Slot1.fox")));
+        Assert.Equal(("Save Slot 1", ""), (Label("LoadSlot1", 0), Label("LoadSlot1", 1)));
+        Assert.False(Child("LoadSlot1", 2).activeSelf);
+        Assert.False(Find("LoadSlot1").GetComponent<Button>().interactable);
+        Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.Errors);
+    }
 }
