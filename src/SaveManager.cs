@@ -72,7 +72,7 @@ public class SaveManager : MonoBehaviour {
 		}
 		
 		
-		for(int i = 0; i < 3; i++) {
+		for(int i = 1; i <= 3; i++) {
 			if (File.Exists(saveSlotDirectory + i + ".foxtemp")) {
 				print("Deleting left over Quick-Save, " + saveSlotDirectory + i + ".foxtemp");
 				File.Delete(saveSlotDirectory + i + ".foxtemp");

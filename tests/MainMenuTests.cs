@@ -52,10 +52,11 @@ public abstract class MenuTest : GameTest
 public class MainMenuTests : MenuTest
 {
     [Fact]
-    public void J01_Start_WritesFirstRunSettingsAndRemovesLeftOverQuickSave()
+    public void J01_Start_WritesFirstRunSettingsAndRemovesLeftOverQuickSaves()
     {
         Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
         File.WriteAllText(SavePath("Slot1.foxtemp"), "left over");
+        File.WriteAllText(SavePath("Slot3.foxtemp"), "left over");
         Host.LoadScene("Main Menu");
         new GameObject("Settings").AddComponent<LoadSettings>();
         new GameObject("SaveManager").AddComponent<SaveManager>();
@@ -67,6 +68,7 @@ public class MainMenuTests : MenuTest
         Assert.Equal(0, PlayerPrefs.GetInt("resIndex"));
         Assert.True(Directory.Exists(Path.Combine(dataPath, "saves")));
         Assert.False(File.Exists(SavePath("Slot1.foxtemp")));
+        Assert.False(File.Exists(SavePath("Slot3.foxtemp")));
     }
 
     [Fact]
