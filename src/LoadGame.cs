@@ -10,10 +10,9 @@ public class LoadGame : MonoBehaviour
     /// </summary>
     public void LoadFile()
     {
-        loadScreen.SetActive(true);   
-
         if (!GetComponent<DeleteSave>().deleteMode)
         {
+            loadScreen.SetActive(true);
             print("Loading File");
             SaveManager.instance.LoadGame(slotExtension);   
         }

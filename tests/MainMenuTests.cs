@@ -135,7 +135,7 @@ public class MainMenuTests : MenuTest
     }
 
     [Fact]
-    public void J06_DeleteModeClickRemovesSaveAndEmptiesSlot()
+    public void J06_DeleteModeClickRemovesSaveAndEmptiesSlot_NoLoadScreen()
     {
         WriteSave(1, new PlayerData { checkPointName = "- Den -", gameHours = 1 });
         StartMenu();
@@ -150,6 +150,7 @@ public class MainMenuTests : MenuTest
         Assert.Equal(("Save Slot 1", ""), (Label("LoadSlot1", 0), Label("LoadSlot1", 1)));
         Assert.False(Child("LoadSlot1", 2).activeSelf);
         Assert.False(Find("LoadSlot1").GetComponent<Button>().interactable);
+        Assert.False(Find("LoadSlot1").GetComponent<LoadGame>().loadScreen.activeSelf);
         Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
         Assert.Empty(Host.Errors);
     }
