@@ -69,7 +69,10 @@ public static class World
         return PauseMenu();
     }
 
-    /// <summary>"Party & Inventory Database": the nine animals (only the fox in the party), items, inventory, abilities.</summary>
+    /// <summary>
+    /// "Party & Inventory Database": member i is Animals[i] with health 10 + i, attack 3, defence 2,
+    /// focus 3, speed 9 - i (only the fox in the party); items, an empty inventory, abilities.
+    /// </summary>
     public static GameObject Database()
     {
         GameObject db = Obj("Party & Inventory Database", active: false);
