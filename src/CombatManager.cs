@@ -67,6 +67,8 @@ public class CombatManager : MonoBehaviour
     public void BeginCombat()
     {
         enterCombatCanvas = PauseMenu.instance.enterCombatPanel;
+        // Shown first: GetComponentInChildren finds nothing on a hidden panel.
+        enterCombatCanvas.SetActive(true);
         enterCombatCanvas.GetComponentInChildren<EnterCombatMenu>().currentCombatManager = this;
         PauseMenu.instance.combatMenuUp = true;
         PauseMenu.instance.viewBattlefieldButton.SetActive(true);
@@ -99,7 +101,6 @@ public class CombatManager : MonoBehaviour
 
 
         enterCombatCanvas.GetComponentInChildren<EnterCombatMenu>().enterCombatButton.interactable = false;
-        enterCombatCanvas.SetActive(true);
         enterCombatCanvas.GetComponentInChildren<EnterCombatMenu>().CheckAvailablePartyMembers();
 
         // The panel is shared between fights, so all three slots are reopened first. The tutorial
