@@ -242,6 +242,9 @@ public class CombatManager : MonoBehaviour
         }
         else
         {
+            // The start cell is the member's from now on, as a walk's arrival makes it.
+            currentGridGenerator.cellArray[storedIndex].partySlot = player.GetComponent<PlayerMovement>();
+
             //after a ress the member waits in place and the ress is finished
             if (turnManager.hasRessed)
             {
