@@ -67,6 +67,8 @@ public class CombatManager : MonoBehaviour
     public void BeginCombat()
     {
         enterCombatCanvas = PauseMenu.instance.enterCombatPanel;
+        // Shown first: GetComponentInChildren finds nothing on a hidden panel.
+        enterCombatCanvas.SetActive(true);
         enterCombatCanvas.GetComponentInChildren<EnterCombatMenu>().currentCombatManager = this;
         PauseMenu.instance.combatMenuUp = true;
         PauseMenu.instance.viewBattlefieldButton.SetActive(true);
@@ -99,7 +101,6 @@ public class CombatManager : MonoBehaviour
 
 
         enterCombatCanvas.GetComponentInChildren<EnterCombatMenu>().enterCombatButton.interactable = false;
-        enterCombatCanvas.SetActive(true);
         enterCombatCanvas.GetComponentInChildren<EnterCombatMenu>().CheckAvailablePartyMembers();
 
         // The panel is shared between fights, so all three slots are reopened first. The tutorial
@@ -241,6 +242,9 @@ public class CombatManager : MonoBehaviour
         }
         else
         {
+            // The start cell is the member's from now on, as a walk's arrival makes it.
+            currentGridGenerator.cellArray[storedIndex].partySlot = player.GetComponent<PlayerMovement>();
+
             //after a ress the member waits in place and the ress is finished
             if (turnManager.hasRessed)
             {
