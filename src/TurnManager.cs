@@ -187,6 +187,8 @@ public class TurnManager : MonoBehaviour
 
         hasRessed = true;
         combatManager.player = revived;
+        // The start cells left unused when the party was placed are still listed: list them afresh.
+        combatManager.startingPositions.Clear();
         combatManager.ChooseStartingLocation();
     }
 

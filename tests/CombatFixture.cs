@@ -10,7 +10,7 @@ using static World;
 /// focus particles, position highlighter, camera point, the member's ability); enemies standing on
 /// cells; a 5 by 4 GridManager at the origin; the "PartyMenu" (child 0 the hex menu with buttons
 /// 0-5, child 1 the focus hex with 7-9, child 2 the back hex with button 6 at child 2); the object
-/// tagged "TurnManager" (TurnManager off, VictoryScreen, MushroomEffect); MouseInput; CombatInterface
+/// tagged "TurnManager" (TurnManager off, VictoryScreen, MushroomEffect); FocusColours; MouseInput; CombatInterface
 /// with six health bars; the enter-combat panel; a CombatManager and its trigger (fight 1).
 /// UI in screen pixels: hex button i at (40 + 70i, 540), health bar i at (980, 40 + 60i), party
 /// icon i at (100 + 60i, 400), selection slot i at (300 + 150i, 200). Every party member has
@@ -60,6 +60,7 @@ public class CombatFixture
         turns.combatInterface = bars;
         Victory(tm.AddComponent<VictoryScreen>());
         tm.AddComponent<MushroomEffect>();
+        Add<FocusColours>("FocusColours").focusMaterials = Enumerable.Range(0, 7).Select(i => new Material()).ToArray();
         selection = SelectionPanel(out icons);
         grid = Grid();
         manager = Add<CombatManager>("CombatManager");

@@ -129,4 +129,198 @@ public class TurnTests : GameTest
         Assert.False(File.Exists(SavePath("Slot1.foxtemp")));
         Assert.Empty(Host.Errors);
     }
+
+    static readonly Vector2[] Square = { new Vector2(-25, -25), new Vector2(25, -25), new Vector2(25, 25), new Vector2(-25, 25) };
+
+    static T Ui<T>(string name, GameObject parent, float x, float y) where T : Component
+    {
+        GameObject go = World.Obj(name, parent, at: new Vector3(x, y));
+        go.AddComponent<UnityEngine.UI.Image>();
+        go.AddComponent<PolygonCollider2D>().points = Square;
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The combat inventory (CurrentInventory.combatInventoryUI: twelve slots from (600, 300), 60 px
+    /// apart) and the revive screen (PauseMenu.ressberryScreen: three portraits at (300 + 150i, 300),
+    /// their rings and texts, and its back button).
+    /// </summary>
+    static void CombatItems(CombatFixture f, params int[] items)
+    {
+        CurrentInventory inventory = Object.FindObjectOfType<CurrentInventory>();
+        GameObject ui = inventory.combatInventoryUI = World.Obj("CombatInventory", active: false);
+        inventory.combatDescPanel = World.Obj("CombatDescription", active: false);
+        for (int i = 0; i < 12; i++)
+        {
+            Ui<InventorySlot>("CombatSlot" + i, ui, 600 + 60 * (i % 4), 300 - 60 * (i / 4)).slotId = i;
+            ui.transform.GetChild(i).gameObject.AddComponent<CombatItem>();
+        }
+        GameObject revive = f.pause.ressberryScreen = World.Obj("RessberryScreen", f.pause.gameObject, false);
+        RessberryScreen screen = revive.AddComponent<RessberryScreen>();
+        screen.healthbars = new GameObject[3];
+        screen.portraitTemplates = new UnityEngine.UI.Image[3];
+        for (int i = 0; i < 3; i++)
+        {
+            RevivePortrait portrait = Ui<RevivePortrait>("Revive" + i, revive, 300 + 150 * i, 300);
+            portrait.id = i;
+            screen.healthbars[i] = portrait.gameObject;
+            screen.portraitTemplates[i] = portrait.GetComponent<UnityEngine.UI.Image>();
+        }
+        screen.healthRings = Enumerable.Range(0, 3).Select(i => World.Add<UnityEngine.UI.Image>("Ring" + i, revive)).ToArray();
+        screen.nameHealthText = Enumerable.Range(0, 6).Select(i => World.Add<UnityEngine.UI.Text>("NameHealth" + i, revive)).ToArray();
+        World.Button(World.Obj("ReviveBack", revive), World.Obj("ReviveBackButton", revive).AddComponent<ReviveBackButton>().BackButton);
+        Host.Step();
+        foreach (int item in items) CurrentInventory.instance.LoadItemToInventory(item);
+    }
+
+    static void ClickAt(GameObject go)
+    {
+        Host.MouseAt(go.transform.position.x, go.transform.position.y);
+        Host.Press(KeyCode.Mouse0);
+        Host.Step();
+    }
+
+    static void UseSlot(CombatFixture f, int slot)
+    {
+        f.Hex(5);
+        ClickAt(CurrentInventory.instance.combatInventoryUI.transform.GetChild(slot).gameObject);
+    }
+
+    [Fact]
+    public void J35_Berries_StrawberryElderberryOverThreeTurnsBlackberry()
+    {
+        CombatFixture f = new CombatFixture();
+        PartyDatabase.instance.members[0].memberHealth = 20;
+        CombatItems(f, 1, 2, 3, 3);
+        EnemyClass far = f.Enemy(19);
+        far.speed = 0;
+        PartyDatabase.instance.members[0].memberCurrentHealth = 1;
+        f.Fight(new[] { 0 }, 2);
+        GameObject fox = f.Member(0);
+        PartyMemberClass stats = fox.GetComponent<PartyMemberClass>();
+        f.Hex(4);
+        f.Hex(7);
+        Assert.Equal(2, fox.GetComponent<FocusCounter>().currentFocus);
+
+        UseSlot(f, 0);
+        Assert.Equal(6, stats.currentHealth);
+        Assert.False(CurrentInventory.instance.combatInventoryUI.activeSelf);
+        Assert.True(f.hexMenu.gameObject.activeSelf);
+        UseSlot(f, 1);
+        Assert.Equal(8, stats.currentHealth);
+        UseSlot(f, 2);
+        Assert.Equal(3, fox.GetComponent<FocusCounter>().currentFocus);
+        Assert.Equal(new[] { false, false, false, true }, CurrentInventory.instance.slotFilled.Take(4));
+        // With full focus the second blackberry can't be used: the click leaves it and the panel.
+        UseSlot(f, 3);
+        Assert.True(CurrentInventory.instance.slotFilled[3] && CurrentInventory.instance.combatInventoryUI.activeSelf);
+        f.Hex(6);
+        Assert.False(CurrentInventory.instance.combatInventoryUI.activeSelf);
+
+        // The elderberry heals 2 more at each of the fox's next two turns, then is gone.
+        f.Hex(3);
+        Host.Run(1.5f);
+        Assert.Equal(10, stats.currentHealth);
+        Assert.Contains("Elderberry: Healing 2hp for 1 turn", fox.GetComponent<StatusEffects>().currentEffects);
+        f.Hex(3);
+        Host.Run(2.5f);
+        Assert.Equal(12, stats.currentHealth);
+        Assert.Null(fox.GetComponent<Elderberry>());
+        Assert.DoesNotContain(fox.GetComponent<StatusEffects>().currentEffects, e => e.StartsWith("Elderberry"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J35_Ressberry_RevivesFallenMemberWhoJoinsTheOrder()
+    {
+        CombatFixture f = new CombatFixture();
+        CombatItems(f, 0);
+        f.Enemy(7).speed = 0;
+        PartyDatabase.instance.members[1].memberCurrentHealth = 1;
+        f.Fight(new[] { 0, 1 }, 3, 2);
+        GameObject fox = f.Member(0);
+        // Both end their turns; the enemy kills the wolf next to it.
+        f.Hex(3);
+        f.Hex(3);
+        Host.Run(3f);
+        Assert.Equal(fox, f.turns.currentPlayer);
+        Assert.Single(f.turns.partyMembersInBattle);
+
+        UseSlot(f, 0);
+        GameObject screen = f.pause.ressberryScreen;
+        Assert.True(screen.activeSelf && f.pause.ressberryScreenUp);
+        RessberryScreen revive = screen.GetComponent<RessberryScreen>();
+        string[] shown = revive.nameHealthText.Take(4).Select(t => t.text).ToArray();
+        int wolfAt = System.Array.IndexOf(shown, "Wolf") / 2, foxAt = 1 - wolfAt;
+        Assert.Equal("0/11", shown[wolfAt * 2 + 1]);
+        // The living fox's portrait can't be picked; Back closes the screen and keeps the berry.
+        ClickAt(revive.healthbars[foxAt]);
+        Assert.True(screen.activeSelf);
+        World.Click("ReviveBack");
+        Assert.False(screen.activeSelf || f.pause.ressberryScreenUp);
+        Assert.True(CurrentInventory.instance.slotFilled[0]);
+
+        ClickAt(CurrentInventory.instance.combatInventoryUI.transform.GetChild(0).gameObject);
+        ClickAt(revive.healthbars[wolfAt]);
+        Assert.False(screen.activeSelf || CurrentInventory.instance.slotFilled[0]);
+        Assert.True(f.turns.hasRessed);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, f.At("WalkRange"));
+        f.ClickCell(2);
+        Host.Run(1f);
+        GameObject wolf = f.Member(1);
+        Assert.False(f.turns.hasRessed);
+        Assert.Empty(f.At("WalkRange"));
+        Assert.Equal(wolf.GetComponent<PlayerMovement>(), f.Cell(2).partySlot);
+        Assert.Equal(11, wolf.GetComponent<PartyMemberClass>().currentHealth);
+        Assert.Equal(11, PartyDatabase.instance.members[1].memberCurrentHealth);
+        Assert.Equal(new[] { false, false }, VictoryScreen.instance.partyMemberDied);
+        Assert.Equal(3, wolf.GetComponent<PlayerMovement>().turnIndex);
+        Assert.Equal(fox, f.turns.currentPlayer);
+        Assert.True(f.hexMenu.gameObject.activeSelf);
+
+        // The fox ends its turn, the enemy hits the wolf, and the wolf's turn comes.
+        f.Hex(3);
+        Host.Run(3f);
+        Assert.Equal(wolf, f.turns.currentPlayer);
+        Assert.Equal(6, wolf.GetComponent<PartyMemberClass>().currentHealth);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J37_BackAndEndTurn_UndoMoveAndAttackThenNextMember()
+    {
+        CombatFixture f = new CombatFixture();
+        CombatItems(f);
+        f.Enemy(12).speed = 0;
+        f.Fight(new[] { 0, 1 }, 2, 3);
+        GameObject fox = f.Member(0), wolf = f.Member(1);
+
+        f.Hex(0);
+        Assert.NotEmpty(f.At("WalkBorder"));
+        f.Hex(6);
+        Host.Step();
+        Assert.Empty(f.At("WalkBorder"));
+        Assert.True(f.hexMenu.gameObject.activeSelf && !f.hexMenu.backHex.activeSelf);
+        Assert.False(f.hex[0].hasBeenPressed);
+
+        // After a move next to the enemy, Back leaves the attack.
+        f.Hex(0);
+        f.ClickCell(7);
+        Host.Run(1.5f);
+        f.Hex(1);
+        Assert.Equal(new[] { 12 }, f.At("AttackBorder"));
+        f.Hex(6);
+        Host.Step();
+        Assert.Empty(f.At("AttackBorder"));
+        Assert.True(f.hexMenu.gameObject.activeSelf && !f.hexMenu.backHex.activeSelf);
+        Assert.False(fox.GetComponent<PlayerAttacks>().waitingForAttackInput);
+
+        f.Hex(3);
+        Assert.Equal(wolf, f.turns.currentPlayer);
+        Assert.Equal(wolf, f.hexMenu.currentPlayer);
+        Assert.Equal(2, f.turns.currentTakingTurn);
+        Assert.True(f.bars.healthbars[1].transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(f.bars.healthbars[0].transform.GetChild(0).gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }
