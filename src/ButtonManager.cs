@@ -48,7 +48,6 @@ public class ButtonManager : MonoBehaviour
 
     public void OpenInventory()
     {
-        // The stats flag is set here but not cleared in CloseInventory.
         PauseMenu.instance.GetComponent<ToggleStatsScreen>().isStatsUp = true;
         statsScreen.GetComponent<UpdateStatsScreen>().OpenStatsScreen();
         Time.timeScale = 0;
@@ -56,6 +55,7 @@ public class ButtonManager : MonoBehaviour
 
     public void CloseInventory()
     {
+        PauseMenu.instance.GetComponent<ToggleStatsScreen>().isStatsUp = false;
         statsScreen.GetComponent<UpdateStatsScreen>().CloseStatsScreen();
         Time.timeScale = 1;
     }

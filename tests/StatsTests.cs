@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,6 +38,50 @@ public class StatsTests : GameTest
     static void ClickSlot(int slot) => Click(600 + 60 * slot, 300);
     static Partymember Member(int id) => PartyDatabase.instance.members[id];
     static InventorySlot Slot(UpdateStatsScreen screen, int i) => screen.GetComponentsInChildren<InventorySlot>()[i];
+
+    [Fact]
+    public void J26_StatsScreen_ShowsPartyBannerAbilityAndSlots_OpensAndClosesEveryWay()
+    {
+        Level(1);
+        Member(3).inParty = true;
+        UpdateStatsScreen screen = OpenStats();
+        GameObject stats = screen.gameObject;
+        Assert.True(stats.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(GameObject.FindGameObjectWithTag("Player").GetComponent<NavMeshMovement>().enabled);
+        Assert.Equal(new[] { 0, 3 }, Enumerable.Range(0, 9).Where(i => stats.GetComponentsInChildren<HoverIcon>()[i].GetComponent<Image>().enabled));
+        Assert.Equal(new[] { "Berry1", "Berry4" }, new[] { 0, 1 }.Select(i => Slot(screen, i).GetComponent<Image>().sprite.name));
+
+        Host.MouseAt(280, 450);
+        Host.Step();
+        StatsBanner banner = stats.GetComponent<StatsBanner>();
+        Assert.Equal(new[] { "Badger", "Health: 13/13", "Speed: 6" }, new[] { 0, 1, 5 }.Select(i => banner.textValues[i].text));
+        Assert.Equal("Burrow description", banner.abilityDescText.text);
+
+        Press(KeyCode.Escape);
+        Assert.False(stats.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(GameObject.FindGameObjectWithTag("Player").GetComponent<NavMeshMovement>().enabled);
+        Press(KeyCode.Alpha1);
+        Assert.True(stats.activeSelf);
+        Press(KeyCode.Alpha1);
+        Assert.False(stats.activeSelf);
+
+        ButtonManager buttons = GameObject.Find("UI Button Canvas").GetComponent<ButtonManager>();
+        buttons.buttons[0].GetComponent<Button>().onClick.Invoke();
+        Assert.True(stats.activeSelf);
+        buttons.CloseInventory();
+        Assert.False(stats.activeSelf);
+        Press(KeyCode.Alpha1);
+        Assert.True(stats.activeSelf);
+        World.Add<BackToGameButton>("BackToGame", stats).OnButtonPressed();
+        Assert.False(stats.activeSelf);
+
+        Press(KeyCode.Escape);
+        Press(KeyCode.Alpha1);
+        Assert.False(stats.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 
     [Fact]
     public void J28_AddToPartyButtonAddsMember_SelectForHealingHealsWithSelectedBerry()
