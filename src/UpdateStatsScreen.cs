@@ -102,6 +102,7 @@ public class UpdateStatsScreen : MonoBehaviour {
 
         foreach(HoverIcon icon in icons)
         {
+            icon.healMode = false;
             foreach(Partymember memb in PartyDatabase.instance.members)
             {
                 if(memb.memberID == icon.id)

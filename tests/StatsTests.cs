@@ -35,6 +35,7 @@ public class StatsTests : GameTest
         Press(button);
     }
 
+    static void ClickIcon(int id) => Click(100 + 60 * id, 450);
     static void ClickSlot(int slot) => Click(600 + 60 * slot, 300);
     static Partymember Member(int id) => PartyDatabase.instance.members[id];
     static InventorySlot Slot(UpdateStatsScreen screen, int i) => screen.GetComponentsInChildren<InventorySlot>()[i];
@@ -80,6 +81,52 @@ public class StatsTests : GameTest
         Press(KeyCode.Escape);
         Press(KeyCode.Alpha1);
         Assert.False(stats.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J27_UseBerry_StrawberryHealsRessberryRevives_RightClickCancels_ThrowItemDiscards()
+    {
+        Level(1, 0, 1);
+        Member(0).memberCurrentHealth = 3;
+        Member(3).inParty = true;
+        Member(3).memberCurrentHealth = 0;
+        UpdateStatsScreen screen = OpenStats();
+        UseBerry use = screen.useItemPanel.transform.GetChild(0).gameObject.AddComponent<UseBerry>();
+        ThrowItem discard = World.Add<ThrowItem>("Discard", screen.useItemPanel);
+
+        Host.MouseAt(600, 300);
+        Host.Run(2 / 60f);
+        Assert.StartsWith("Strawberry: Heals 5HP", screen.itemDescriptionPanel.GetComponentInChildren<Text>().text);
+        ClickSlot(0);
+        Assert.True(screen.useItemPanel.activeSelf);
+        use.ButtonPressed();
+        Assert.False(screen.GetComponentsInChildren<HoverIcon>()[3].GetComponent<Image>().enabled);
+        ClickIcon(0);
+        Assert.Equal(8, Member(0).memberCurrentHealth);
+        Assert.False(CurrentInventory.instance.slotFilled[0]);
+        ClickIcon(0);
+
+        ClickSlot(1);
+        use.ButtonPressed();
+        ClickIcon(3);
+        Assert.Equal(13, Member(3).memberCurrentHealth);
+
+        ClickSlot(2);
+        use.ButtonPressed();
+        Click(0, 0, KeyCode.Mouse1);
+        Assert.False(screen.selectedItemSprite.activeSelf);
+        ClickIcon(0);
+        Assert.Equal(8, Member(0).memberCurrentHealth);
+        Assert.True(CurrentInventory.instance.slotFilled[2]);
+
+        ClickSlot(3);
+        Assert.False(screen.useItemPanel.activeSelf);
+        ClickSlot(2);
+        discard.OnButtonPressed();
+        Assert.False(CurrentInventory.instance.slotFilled[2]);
+        Assert.Equal("Berry4", Slot(screen, 2).GetComponent<Image>().sprite.name);
+        Assert.False(screen.useItemPanel.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
