@@ -28,6 +28,7 @@ public class StatsTests : GameTest
         Host.Step();
     }
 
+    /// <summary>The pointer rests a frame on the spot before the press, as a moved mouse would.</summary>
     static void Click(float x, float y, KeyCode button = KeyCode.Mouse0)
     {
         Host.MouseAt(x, y);
