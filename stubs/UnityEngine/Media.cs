@@ -66,8 +66,15 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1f;
+        float level = 1f;
         public AudioClip clip;
+
+        /// <summary>Clamped to 0..1, as the engine does.</summary>
+        public float volume
+        {
+            get { return level; }
+            set { level = Mathf.Clamp01(value); }
+        }
 
         public bool isPlaying { get; private set; }
 

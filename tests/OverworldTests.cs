@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class OverworldTests : GameTest
+{
+    static string Scene => SceneManager.GetActiveScene().name;
+
+    /// <summary>A box collider of the given size (a trigger if asked) at a new object.</summary>
+    static GameObject Box(string name, Vector3 at, Vector3 size, bool trigger = true, string tag = "Untagged")
+    {
+        GameObject go = World.Obj(name, tag: tag, at: at);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        box.isTrigger = trigger;
+        return go;
+    }
+
+    [Fact]
+    public void J12_MovingAbout_ClickMovesFox_FollowerAndCameraFollow_CameraOrbitsAndZooms()
+    {
+        Host.LoadScene("Level One");
+        World.Music();
+        GameObject player = World.Player(Vector3.zero);
+        CameraMovement rig = World.Camera();
+        Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), false).layer = World.Ground;
+        GameObject wall = Box("Wall", new Vector3(0, 2.5f, -4.33f), new Vector3(4, 1, 1), false);
+        wall.layer = 9;
+        MeshRenderer wallMesh = wall.AddComponent<MeshRenderer>();
+        World.Obj("RayPoint", rig.transform.GetChild(0).gameObject);
+        rig.gameObject.AddComponent<ObjectFade>().layerMask = 1 << 9;
+        GameObject minimap = World.Obj("MinimapCamera", at: new Vector3(0, 0, -20));
+        minimap.AddComponent<OverworldCamera>().foxPortrait = player;
+        GameObject wolf = World.Follower(0);
+        wolf.transform.position = new Vector3(-2, 0, 0);
+        AnimalAudio audio = wolf.GetComponent<AnimalAudio>();
+        audio.moving = new AudioClip();
+        Animator wolfAnim = wolf.GetComponentInChildren<Animator>();
+        GrassTrail trail = wolfAnim.gameObject.AddComponent<GrassTrail>();
+        trail.grassParticleSystem = World.Add<ParticleSystem>("GrassParticles", wolf).gameObject;
+        Host.Run(0.1f);
+        Assert.False(wallMesh.enabled);
+
+        Vector3 click = Camera.main.WorldToScreenPoint(new Vector3(6, 0, 4));
+        Host.MouseAt(click.x, click.y);
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(1f);
+        Assert.True(player.GetComponentInChildren<Animator>().GetBool("isMoving"));
+        Assert.True(wolfAnim.GetBool("isMoving"));
+        Assert.True(audio.audioSource.isPlaying);
+        Assert.True(trail.grassParticleSystem.GetComponent<ParticleSystem>().emission.enabled);
+
+        Host.Run(4f);
+        Assert.True(Vector3.Distance(player.transform.position, new Vector3(6, 0, 4)) < 0.05f);
+        Assert.InRange(Vector3.Distance(wolf.transform.position, player.transform.position), 1.4f, 1.6f);
+        Assert.False(wolfAnim.GetBool("isMoving"));
+        Assert.False(audio.audioSource.isPlaying);
+        Assert.False(trail.grassParticleSystem.GetComponent<ParticleSystem>().emission.enabled);
+        Assert.True(Vector3.Distance(rig.transform.position, player.transform.position) < 0.05f);
+        Assert.True(wallMesh.enabled);
+        Assert.Equal(new Vector3(player.transform.position.x, 0, -20), minimap.transform.position);
+
+        Host.Hold(KeyCode.Mouse1, true);
+        Host.SetAxis("Mouse X", 1);
+        Host.SetAxis("Mouse ScrollWheel", 1);
+        Host.Run(1f);
+        Assert.Equal(12.5f, rig.transform.eulerAngles.y, 1);
+        Assert.Equal(30f, rig.transform.eulerAngles.x, 1);
+        Assert.InRange(Vector3.Distance(rig.transform.position, Camera.main.transform.position), 5.8f, 6f);
+        Assert.Empty(Host.Errors);
+    }
+}
