@@ -70,4 +70,64 @@ public class OverworldTests : GameTest
         Assert.InRange(Vector3.Distance(rig.transform.position, Camera.main.transform.position), 5.8f, 6f);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J13_PickUpBerry_GoesToInventoryWithNotice_FullInventoryTakesNothing()
+    {
+        Host.LoadScene("Level One");
+        World.Level(Vector3.zero);
+        PickupClass berry = World.Berry(0, 1, new Vector3(3, 0, 0));
+        PickupClass far = World.Berry(1, 2, new Vector3(30, 0, 0));
+        Host.Step();
+        Assert.True(berry.pickupUI.enabled);
+        Assert.False(far.pickupUI.enabled);
+
+        Host.Press(KeyCode.E);
+        Host.Run(0.2f);
+        CurrentInventory inventory = CurrentInventory.instance;
+        Assert.Equal(1, inventory.currentItems[0].itemID);
+        Assert.Single(inventory.slotFilled.FindAll(f => f));
+        Assert.Equal("Picked Up x1 Strawberry", ActionNotification.instance.GetComponent<Text>().text);
+        Assert.False(berry.enabled);
+        Assert.False(berry.GetComponentInChildren<MeshRenderer>().enabled);
+        Assert.True(berry.parentBush.GetComponent<Animator>().GetBool("Search"));
+        Assert.True(far.enabled);
+
+        for (int i = 1; i < inventory.inventoryLimit; i++) inventory.LoadItemToInventory(3);
+        far.transform.parent.position = new Vector3(0, 0, 3);
+        Host.Step();
+        Host.Press(KeyCode.E);
+        Host.Run(0.2f);
+        Assert.True(far.enabled);
+        Assert.True(far.GetComponentInChildren<MeshRenderer>().enabled);
+        Assert.DoesNotContain(inventory.currentItems, item => item.itemID == 2);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J14_SearchBush_PromptInsideOnly_EOnceHidesItForGood()
+    {
+        Host.LoadScene("Level One");
+        World.Level(new Vector3(10, 0, 0));
+        GameObject prompt = World.Berry(0, 1, Vector3.zero).parentBush.GetComponent<SearchBush>().searchWarning;
+        Host.Step();
+        Host.Press(KeyCode.E);
+        Host.Run(0.1f);
+        Assert.False(prompt.activeSelf);
+
+        Transform player = GameObject.FindWithTag("Player").transform;
+        player.position = Vector3.zero;
+        Host.Run(0.1f);
+        Assert.True(prompt.activeSelf);
+        Host.Press(KeyCode.E);
+        Host.Run(0.1f);
+        Assert.False(prompt.activeSelf);
+
+        player.position = new Vector3(10, 0, 0);
+        Host.Run(0.1f);
+        player.position = Vector3.zero;
+        Host.Run(0.1f);
+        Assert.False(prompt.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
 }
