@@ -130,4 +130,39 @@ public class OverworldTests : GameTest
         Assert.False(prompt.activeSelf);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J16_Music_ZoneCrossFadesToBadgerThemeAndBack_BattleStartAndEnd()
+    {
+        PlayerPrefs.SetInt("musicVolume", 50);
+        Host.LoadScene("Level Two");
+        MusicManager music = World.Music();
+        AudioSource level = music.levelMusic.GetComponent<AudioSource>(), badger = music.badgerPosseTheme.GetComponent<AudioSource>();
+        AudioSource[] battle = { music.battleMusic.GetComponent<AudioSource>(), music.battleMusic2.GetComponent<AudioSource>() };
+        badger.volume = 0;
+        Transform player = World.Player(Vector3.zero).transform;
+        Box("BadgerZone", new Vector3(20, 0, 0), new Vector3(6, 6, 6)).AddComponent<MusicTrigger>();
+        Host.Run(2f);
+        Assert.Equal(0.5f, level.volume, 3);
+
+        player.position = new Vector3(20, 0, 0);
+        Host.Run(4f);
+        Assert.Equal((0f, 0.5f), (level.volume, badger.volume));
+        Assert.Same(badger, music.activeAudioSource);
+
+        player.position = Vector3.zero;
+        Host.Run(4f);
+        Assert.Equal((0.5f, 0f), (level.volume, badger.volume));
+
+        music.BattleStart();
+        Host.Run(4f);
+        Assert.Equal(0f, level.volume);
+        Assert.Equal(0.5f, System.Math.Max(battle[0].volume, battle[1].volume));
+        Assert.Contains(music.activeAudioSource, battle);
+
+        music.BattleEnd();
+        Host.Run(4f);
+        Assert.Equal((0.5f, 0f, 0f), (level.volume, battle[0].volume, battle[1].volume));
+        Assert.Empty(Host.Errors);
+    }
 }
