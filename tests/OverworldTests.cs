@@ -1,3 +1,5 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,6 +17,31 @@ public class OverworldTests : GameTest
         box.size = size;
         box.isTrigger = trigger;
         return go;
+    }
+
+    PlayerData Slot1() { using (FileStream f = File.OpenRead(SavePath("Slot1.fox"))) return (PlayerData)new BinaryFormatter().Deserialize(f); }
+
+    /// <summary>A level's database and fox at the origin, its "Black Screen" fade and an exit at x 10 to the next level.</summary>
+    static void LevelWithExit(string next)
+    {
+        World.Database();
+        World.Player(Vector3.zero);
+        GameObject black = World.Obj("Black Screen");
+        black.AddComponent<Image>().color = Color.black;
+        black.AddComponent<FadeScript>().fadeTime = 0.25f;
+        LoadNextLevel exit = Box("LevelExit", new Vector3(10, 0, 0), new Vector3(2, 2, 2)).AddComponent<LoadNextLevel>();
+        exit.levelToLoad = next;
+        exit.checkpointName = "- Den Entrance -";
+        exit.checkpointID = 1;
+    }
+
+    /// <summary>Runs until the level's fade has cleared, then walks the fox into the exit.</summary>
+    static void WalkOut()
+    {
+        Host.Run(0.2f);
+        Assert.False(GameObject.Find("Black Screen").GetComponent<Image>().enabled);
+        GameObject.FindWithTag("Player").transform.position = new Vector3(10, 0, 0);
+        Host.Run(0.2f);
     }
 
     [Fact]
@@ -163,6 +190,30 @@ public class OverworldTests : GameTest
         music.BattleEnd();
         Host.Run(4f);
         Assert.Equal((0.5f, 0f, 0f), (level.volume, battle[0].volume, battle[1].volume));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J17_LevelExit_SavesNextLevelAndLoadsMap_AfterLevelThreeCompletesGameAndLoadsCredits()
+    {
+        Host.LoadScene("Level Two");
+        World.SaveManager();
+        LevelWithExit("Level Three");
+        PartyDatabase.instance.members[1].inParty = true;
+        WalkOut();
+        Assert.Equal("Overworld", Scene);
+        PlayerData saved = Slot1();
+        Assert.Equal(("Level Three", "- Den Entrance -", 1), (saved.loadedLevelName, saved.checkPointName, saved.checkPointID));
+        Assert.Equal(new[] { true, true, false }, saved.partyMembersCollected.GetRange(0, 3));
+        Assert.False(saved.isGameComplete);
+
+        Host.LoadScene("Level Three");
+        LevelWithExit("");
+        WalkOut();
+        Assert.Equal("Credits", Scene);
+        saved = Slot1();
+        Assert.Equal(("Level Three", "- Wolf Den Center -", 9), (saved.loadedLevelName, saved.checkPointName, saved.checkPointID));
+        Assert.True(saved.isGameComplete);
         Assert.Empty(Host.Errors);
     }
 }
