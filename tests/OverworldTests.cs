@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -214,6 +215,69 @@ public class OverworldTests : GameTest
         saved = Slot1();
         Assert.Equal(("Level Three", "- Wolf Den Center -", 9), (saved.loadedLevelName, saved.checkPointName, saved.checkPointID));
         Assert.True(saved.isGameComplete);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J18_LevelSelectMap_MarkersFromSave_PendingLevelLoadsWithPartyInventoryFollowers()
+    {
+        Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
+        PlayerData pending = new PlayerData
+        {
+            loadedLevelName = "Level Two", gameMinutes = 30, checkPointID = 1, checkPointName = "- Den Entrance -",
+            partyMembersCollected = new List<bool> { true, false, true }, inventoryIds = new List<int> { 2, 3 }, followerIds = new List<int> { 0 },
+        };
+        using (FileStream file = File.Create(SavePath("Slot1.fox"))) new BinaryFormatter().Serialize(file, pending);
+        World.FollowerPrefabs();
+        World.OnLoad("Level Two", () => { World.Level(Vector3.zero); World.RespawnPoint(1, new Vector3(30, 0, 5)); });
+        Host.LoadScene("Overworld");
+        World.SaveManager();
+        Host.Step();
+        GameObject paw = World.Obj("Pawprint");
+        paw.AddComponent<BoxCollider>();
+        Animator pawAnim = paw.AddComponent<Animator>();
+        PawprintSpawn map = paw.AddComponent<PawprintSpawn>();
+        map.levelOneText = World.Add<Animator>("LevelOneBanner").gameObject;
+        map.levelTwoText = World.Add<Animator>("LevelTwoBanner").gameObject;
+        map.levelThreeText = World.Add<Animator>("LevelThreeBanner").gameObject;
+        map.completedStar = World.Obj("Star1", active: false, at: new Vector3(5, 0, 0));
+        map.completedStar2 = World.Obj("Star2");
+        map.oneText = World.Obj("OneText");
+        map.oneComplete = World.Obj("OneComplete", active: false);
+        map.twoText = World.Obj("TwoText", active: false);
+        map.twoComplete = World.Obj("TwoComplete");
+        map.threeText = World.Obj("ThreeText");
+        map.loadingScreen = World.Obj("LoadingScreen", active: false);
+        map.timer = 1;
+        Box("LevelTrigger1", new Vector3(5, 0, 0), new Vector3(2, 2, 2), tag: "Level Trigger 1");
+        Box("LevelTrigger2", new Vector3(10, 0, 0), new Vector3(2, 2, 2), tag: "Level Trigger 2");
+        Host.Run(0.1f);
+        Assert.Equal(new[] { true, false, false, true, true, false, false },
+            System.Array.ConvertAll(new[] { map.completedStar, map.completedStar2, map.oneText, map.oneComplete, map.twoText, map.twoComplete, map.threeText }, g => g.activeSelf));
+        Assert.Equal(new Vector3(5, 0, 0), paw.transform.position);
+        Assert.True(pawAnim.GetBool("Played 2"));
+        Assert.True(map.levelOneText.GetComponent<Animator>().GetBool("Played"));
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.1f);
+        Assert.False(map.loadingScreen.activeSelf);
+
+        paw.transform.position = new Vector3(10, 0, 0);
+        Host.Step();
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.1f);
+        Assert.True(map.loadingScreen.activeSelf);
+        Host.Run(1.2f);
+
+        Assert.Equal("Level Two", Scene);
+        GameObject player = GameObject.FindWithTag("Player");
+        Assert.Equal(new Vector3(30, 0, 5), player.transform.position);
+        Assert.Equal("- Den Entrance -", player.GetComponent<LastCheckpointEncountered>().lastCheckpointName);
+        Assert.Equal(30f, SaveManager.instance.localGameMinutes);
+        Assert.True(PartyDatabase.instance.members[2].inParty);
+        Assert.Equal(new[] { 2, 3 }, CurrentInventory.instance.currentItems.GetRange(0, 2).ConvertAll(i => i.itemID));
+        Assert.Equal("OverworldWolfCub(Clone)", Assert.Single(player.GetComponent<OverworldFollowers>().followers).name);
+        Assert.Equal("Autosave complete!", ActionNotification.instance.GetComponent<Text>().text);
+        Assert.Equal(new List<int> { 0 }, Slot1().followerIds);
         Assert.Empty(Host.Errors);
     }
 }
