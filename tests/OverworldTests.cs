@@ -280,4 +280,85 @@ public class OverworldTests : GameTest
         Assert.Equal(new List<int> { 0 }, Slot1().followerIds);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J19_Prologue_ClicksFadePanelsAndTypeCaptions_EndsInOverworld()
+    {
+        Host.LoadScene("PrologueScene");
+        PrologueSceneMovement prologue = World.Add<PrologueSceneMovement>("Slides");
+        prologue.fadeSpeed = 0.1f;
+        prologue.slideHinges = new GameObject[7];
+        prologue.comicImages = new GameObject[6];
+        prologue.text = new GameObject[6];
+        for (int i = 0; i < 7; i++)
+        {
+            PrologueText caption = World.Add<PrologueText>("Hinge" + i, prologue.gameObject);
+            prologue.slideHinges[i] = caption.gameObject;
+            caption.dialogueLine = "Panel " + i;
+            caption.timePerLetter = 0.01f;
+            caption.text = World.Add<Text>("Caption" + i, caption.gameObject);
+            if (i == 6) break;
+            prologue.text[i] = caption.text.gameObject;
+            prologue.comicImages[i] = World.Add<Image>("Comic" + i, caption.gameObject).gameObject;
+        }
+        Host.Run(0.5f);
+        Assert.Equal("Panel 0", prologue.text[0].GetComponent<Text>().text);
+
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.2f);
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(1f);
+        Assert.True(prologue.comicImages[0].GetComponent<Image>().color.a < 0.01f);
+        Assert.True(prologue.text[0].GetComponent<Text>().color.a < 0.01f);
+        Assert.Equal("Panel 1", prologue.text[1].GetComponent<Text>().text);
+        Assert.Equal(1f, prologue.comicImages[1].GetComponent<Image>().color.a);
+        Assert.Equal("", prologue.text[2].GetComponent<Text>().text);
+
+        for (int click = 1; click < 7; click++)
+        {
+            Host.Run(2.1f);
+            Assert.Equal("PrologueScene", Scene);
+            Host.Press(KeyCode.Mouse0);
+        }
+        Host.Run(0.1f);
+        Assert.Equal("Overworld", Scene);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J20_SecretSequence_BADGER_LoadsAnimationTest_WrongKeyStartsOver()
+    {
+        Host.LoadScene("Overworld");
+        World.Add<SuperSecret>("Secret");
+        Host.Step();
+        void Type(params KeyCode[] keys)
+        {
+            foreach (KeyCode key in keys)
+            {
+                Host.Press(key);
+                Host.Step();
+            }
+            Host.Step();
+        }
+        Type(KeyCode.B, KeyCode.A, KeyCode.D, KeyCode.W, KeyCode.G, KeyCode.E, KeyCode.R);
+        Assert.Equal("Overworld", Scene);
+        Type(KeyCode.B, KeyCode.A, KeyCode.D, KeyCode.G, KeyCode.E, KeyCode.R);
+        Assert.Equal("AnimationTest", Scene);
+    }
+
+    [Fact]
+    public void J21_Credits_ScrollUpThenReturnToMainMenu()
+    {
+        Host.LoadScene("Credits");
+        World.Add<Credits>("Credits").creditsTime = 3;
+        CreditsScrolling scrolling = World.Add<CreditsScrolling>("Scroller");
+        scrolling.speed = 2;
+        scrolling.credits = World.Obj("CreditsText");
+        for (int frame = 0; frame < 60; frame++) Host.Step();
+        Assert.Equal(new Vector3(0, 120, 0), scrolling.credits.transform.position);
+        Host.Run(1.9f);
+        Assert.Equal("Credits", Scene);
+        Host.Run(0.2f);
+        Assert.Equal("Main Menu", Scene);
+    }
 }
