@@ -361,4 +361,66 @@ public class OverworldTests : GameTest
         Host.Run(0.2f);
         Assert.Equal("Main Menu", Scene);
     }
+
+    [Fact]
+    public void J22_Tutorials_ZonePromptOnce_BannerLines_CombatBannerPausesUntilEnter_BeepFollowsEffectsVolume()
+    {
+        PlayerPrefs.SetInt("soundEffects", 30);
+        Host.LoadScene("Level One");
+        MusicManager music = World.Music();
+        Transform player = World.Player(Vector3.zero).transform;
+        TutorialUI zone = Box("MoveTutorialZone", new Vector3(10, 0, 0), new Vector3(4, 4, 4)).AddComponent<TutorialUI>();
+        Animator prompt = World.Add<Animator>("MovePrompt");
+        zone.UIText = prompt.gameObject;
+        TutorialBanner banner = World.Add<TutorialBanner>("TutorialBanner");
+        banner.anim = banner.gameObject.AddComponent<Animator>();
+        banner.textObject = World.Add<Text>("BannerText", banner.gameObject).gameObject;
+        banner.tutorials = new[] { "Click to move", "Press E to search" };
+        GameObject box = World.Obj("CombatTutorialBox");
+        Animator boxAnim = box.AddComponent<Animator>();
+        Text boxText = World.Add<Text>("Text", box);
+        CombatTutorials combat = World.Add<CombatTutorials>("CombatTutorials");
+        combat.tutorialBox = box;
+        combat.textTutorials = new[] { "Pick a cell to move to" };
+        TutorialBeep beep = World.Add<AudioSource>("TutorialBeep").gameObject.AddComponent<TutorialBeep>();
+        beep.musicManager = music;
+        Host.Step();
+
+        player.position = new Vector3(10, 0, 0);
+        Host.Step();
+        Assert.True(prompt.GetBool("Open"));
+        player.position = Vector3.zero;
+        Host.Step();
+        player.position = new Vector3(10, 0, 0);
+        Host.Step();
+        Assert.False(prompt.GetBool("Open"));
+
+        banner.OpenTutorialBanner();
+        Assert.Equal(("Click to move", true), (banner.textObject.GetComponent<Text>().text, banner.anim.GetBool("Show")));
+        Host.Press(KeyCode.Mouse1);
+        Host.Step();
+        Assert.Equal((false, true), (banner.anim.GetBool("Show"), banner.anim.GetBool("Close")));
+        banner.OpenTutorialBanner();
+        Assert.Equal("Press E to search", banner.textObject.GetComponent<Text>().text);
+        banner.ForceTutorialClose();
+        Host.Step();
+        banner.OpenTutorialBanner();
+        Assert.False(banner.anim.GetBool("Show"));
+
+        combat.OpenBanner();
+        Assert.Equal(("Pick a cell to move to", true), (boxText.text, boxAnim.GetBool("Open")));
+        Host.Run(1.1f);
+        Assert.Equal(0f, Time.timeScale);
+        Host.Press(KeyCode.Return);
+        Host.Step();
+        Assert.Equal((1f, false), (Time.timeScale, boxAnim.GetBool("Open")));
+        combat.OpenBanner();
+        Assert.False(boxAnim.GetBool("Open"));
+
+        Assert.Equal(0.3f, beep.GetComponent<AudioSource>().volume, 3);
+        music.effectsVolume = 0.8f;
+        Host.Step();
+        Assert.Equal(0.8f, beep.GetComponent<AudioSource>().volume);
+        Assert.Empty(Host.Errors);
+    }
 }
