@@ -10,7 +10,7 @@ using static World;
 /// focus particles, position highlighter, camera point, the member's ability); enemies standing on
 /// cells; a 5 by 4 GridManager at the origin; the "PartyMenu" (child 0 the hex menu with buttons
 /// 0-5, child 1 the focus hex with 7-9, child 2 the back hex with button 6 at child 2); the object
-/// tagged "TurnManager" (TurnManager off, VictoryScreen, MushroomEffect); MouseInput; CombatInterface
+/// tagged "TurnManager" (TurnManager off, VictoryScreen, MushroomEffect); FocusColours; MouseInput; CombatInterface
 /// with six health bars; the enter-combat panel; a CombatManager and its trigger (fight 1).
 /// UI in screen pixels: hex button i at (40 + 70i, 540), health bar i at (980, 40 + 60i), party
 /// icon i at (100 + 60i, 400), selection slot i at (300 + 150i, 200). Every party member has
@@ -60,6 +60,7 @@ public class CombatFixture
         turns.combatInterface = bars;
         Victory(tm.AddComponent<VictoryScreen>());
         tm.AddComponent<MushroomEffect>();
+        Add<FocusColours>("FocusColours").focusMaterials = new Material[7];
         selection = SelectionPanel(out icons);
         grid = Grid();
         manager = Add<CombatManager>("CombatManager");
@@ -173,13 +174,7 @@ public class CombatFixture
         GameObject model = Obj("Model", prefab);
         model.AddComponent<Animator>();
         Obj("Mesh", Obj("Body", model)).AddComponent<MeshRenderer>();
-        GameObject particles = Obj("FocusParticles", model);
-        foreach (GameObject p in new[] { Obj("Debuff", particles), particles })
-        {
-            p.AddComponent<ParticleSystem>();
-            p.AddComponent<MeshRenderer>();
-        }
-        particles.AddComponent<FocusParticles>();
+        Particles(model);
         prefab.AddComponent<BoxCollider>();
         prefab.AddComponent<PartyMemberClass>().animalID = id;
         PlayerMovement move = prefab.AddComponent<PlayerMovement>();
@@ -198,12 +193,25 @@ public class CombatFixture
         return prefab;
     }
 
+    /// <summary>A model's focus particles (FocusParticles), the debuff ones at child 0.</summary>
+    static void Particles(GameObject model)
+    {
+        GameObject particles = Obj("FocusParticles", model);
+        foreach (GameObject p in new[] { Obj("Debuff", particles), particles })
+        {
+            p.AddComponent<ParticleSystem>();
+            p.AddComponent<MeshRenderer>();
+        }
+        particles.AddComponent<FocusParticles>();
+    }
+
     /// <summary>A "Lesser Wolf" (default stats, speed 1) standing on cell i, shown when the fight begins.</summary>
     public EnemyClass Enemy(int cell, string name = "Lesser Wolf")
     {
         GameObject enemy = Obj(name + cell, active: false, tag: "Enemy", at: CellPos(cell));
         GameObject model = Obj("Model", enemy);
         model.AddComponent<Animator>();
+        Particles(model);
         enemy.AddComponent<BoxCollider>();
         EnemyClass stats = enemy.AddComponent<EnemyClass>();
         stats.animalName = name;
