@@ -109,9 +109,7 @@ public class TriangleButton : MonoBehaviour
                 //add attack
                 if (buttonID == 7)
                 {
-                    // StatToBoost uses 0 speed, 1 defence, 2 attack, which is the reverse of the
-                    // button order 7 attack, 8 defence, 9 speed.
-                    GetComponent<FocusBoost>().StatToBoost(2);
+                    GetComponent<FocusBoost>().StatToBoost(0);
                 }
                 //add defence
                 if (buttonID == 8)
@@ -121,7 +119,7 @@ public class TriangleButton : MonoBehaviour
                 //add speed
                 if (buttonID == 9)
                 {
-                    GetComponent<FocusBoost>().StatToBoost(0);
+                    GetComponent<FocusBoost>().StatToBoost(2);
                 }
             }
         }

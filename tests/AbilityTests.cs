@@ -217,4 +217,32 @@ public class AbilityTests : GameTest
         Assert.Empty(Effects(hedgehog));
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J34_FocusBoosts_AttackDefenceSpeedUntilTheMembersNextTurn()
+    {
+        Scene(19).Fight(new[] { 0 }, 2);
+        PartyMemberClass fox = f.Member(0).GetComponent<PartyMemberClass>();
+        string[] names = { "Attack", "Defence", "Speed" };
+        for (int i = 0; i < 3; i++)
+        {
+            f.Hex(4);
+            Assert.False(f.hexMenu.gameObject.activeSelf);
+            f.Hex(7 + i);
+            int[] boosted = { 3, 2, 2 };
+            boosted[i]++;
+            Assert.Equal(boosted, new[] { fox.attack, fox.defence, fox.speed });
+            Assert.Equal(new[] { "Focused: +1 " + names[i] }, Effects(fox.gameObject));
+            Assert.Equal(2 - i, fox.GetComponent<FocusCounter>().currentFocus);
+            Assert.True(f.hexMenu.gameObject.activeSelf && f.hex[4].hasBeenPressed);
+            f.Hex(3);
+            NextTurn();
+            Assert.Equal(new[] { 3, 2, 2 }, new[] { fox.attack, fox.defence, fox.speed });
+            Assert.Empty(Effects(fox.gameObject));
+        }
+        // No focus left: the focus button stays locked.
+        f.Hex(4);
+        Assert.True(f.hexMenu.gameObject.activeSelf && f.hex[4].hasBeenPressed);
+        Assert.Empty(Host.Errors);
+    }
 }
