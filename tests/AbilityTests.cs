@@ -245,4 +245,53 @@ public class AbilityTests : GameTest
         Assert.True(f.hexMenu.gameObject.activeSelf && f.hex[4].hasBeenPressed);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void J36_Mushroom_EatenOnceRaisesOneStatAndLowersAnother()
+    {
+        Scene(19);
+        GameObject mushroom = f.Marker(2, "CombatMushroom");
+        f.Fight(new[] { 0 }, 2);
+        GameObject fox = f.Member(0);
+        PartyMemberClass stats = fox.GetComponent<PartyMemberClass>();
+        Assert.Equal("Eat Mushroom", f.hexMenu.specialTileButton.GetComponentInChildren<Text>().text);
+
+        Random.InitState(1);
+        f.hexMenu.specialTileButton.GetComponent<Button>().onClick.Invoke();
+        Host.Run(2.1f);
+        Assert.True(mushroom == null);
+        Assert.False(f.Cell(2).isMushroom || f.hexMenu.specialTileButton.activeSelf);
+        Assert.Equal(new[] { "Ate mushroom: Attack +1, Defence -1" }, Effects(fox));
+        Assert.Equal(new[] { 4, 1, 2 }, new[] { stats.attack, stats.defence, stats.speed });
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J36_Tunnel_TakesTheMemberToTheOtherTunnelWhenItIsFree()
+    {
+        Scene(19);
+        f.Marker(2, "CombatTunnel");
+        f.Marker(12, "CombatTunnel");
+        f.Fight(new[] { 0, 1 }, 2, 1);
+        GameObject fox = f.Member(0);
+        Button button = f.hexMenu.specialTileButton.GetComponent<Button>();
+        Assert.Equal("Use Tunnel", button.GetComponentInChildren<Text>().text);
+        Assert.True(button.gameObject.activeSelf && button.interactable);
+
+        button.onClick.Invoke();
+        Assert.Equal(f.Cell(12).transform.position, fox.transform.position);
+        Assert.Equal(12, fox.GetComponent<PlayerMovement>().currentIndex);
+        Assert.Equal(fox.GetComponent<PlayerMovement>(), f.Cell(12).partySlot);
+        Assert.Null(f.Cell(2).partySlot);
+        Assert.False(button.interactable);
+        Assert.True(f.hexMenu.gameObject.activeSelf);
+        // The wolf walks onto the first tunnel: the other one holds the fox.
+        f.Hex(3);
+        f.Hex(0);
+        f.ClickCell(2);
+        Host.Run(1.5f);
+        Assert.True(button.gameObject.activeSelf);
+        Assert.False(button.interactable);
+        Assert.Empty(Host.Errors);
+    }
 }
