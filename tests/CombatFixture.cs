@@ -60,7 +60,7 @@ public class CombatFixture
         turns.combatInterface = bars;
         Victory(tm.AddComponent<VictoryScreen>());
         tm.AddComponent<MushroomEffect>();
-        Add<FocusColours>("FocusColours").focusMaterials = Enumerable.Range(0, 7).Select(i => new Material()).ToArray();
+        Add<FocusColours>("FocusColours").focusMaterials = new Material[7];
         selection = SelectionPanel(out icons);
         grid = Grid();
         manager = Add<CombatManager>("CombatManager");
@@ -174,13 +174,7 @@ public class CombatFixture
         GameObject model = Obj("Model", prefab);
         model.AddComponent<Animator>();
         Obj("Mesh", Obj("Body", model)).AddComponent<MeshRenderer>();
-        GameObject particles = Obj("FocusParticles", model);
-        foreach (GameObject p in new[] { Obj("Debuff", particles), particles })
-        {
-            p.AddComponent<ParticleSystem>();
-            p.AddComponent<MeshRenderer>();
-        }
-        particles.AddComponent<FocusParticles>();
+        Particles(model);
         prefab.AddComponent<BoxCollider>();
         prefab.AddComponent<PartyMemberClass>().animalID = id;
         PlayerMovement move = prefab.AddComponent<PlayerMovement>();
@@ -199,12 +193,25 @@ public class CombatFixture
         return prefab;
     }
 
+    /// <summary>A model's focus particles (FocusParticles), the debuff ones at child 0.</summary>
+    static void Particles(GameObject model)
+    {
+        GameObject particles = Obj("FocusParticles", model);
+        foreach (GameObject p in new[] { Obj("Debuff", particles), particles })
+        {
+            p.AddComponent<ParticleSystem>();
+            p.AddComponent<MeshRenderer>();
+        }
+        particles.AddComponent<FocusParticles>();
+    }
+
     /// <summary>A "Lesser Wolf" (default stats, speed 1) standing on cell i, shown when the fight begins.</summary>
     public EnemyClass Enemy(int cell, string name = "Lesser Wolf")
     {
         GameObject enemy = Obj(name + cell, active: false, tag: "Enemy", at: CellPos(cell));
         GameObject model = Obj("Model", enemy);
         model.AddComponent<Animator>();
+        Particles(model);
         enemy.AddComponent<BoxCollider>();
         EnemyClass stats = enemy.AddComponent<EnemyClass>();
         stats.animalName = name;
