@@ -13,6 +13,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Host.Reset();
+        // Seeded, so the enemies' random picks are the same on every run.
+        UnityEngine.Random.InitState(0);
         Host.SetDataPath(dataPath);
         Directory.CreateDirectory(dataPath);
     }
