@@ -69,10 +69,7 @@ namespace UnityEngine
         internal override Vector3 Size => size;
     }
 
-    public class Collider2D : Behaviour
-    {
-        public Vector2 offset;
-    }
+    public class Collider2D : Behaviour { }
 
     /// <summary>Tests points in the plane of its transform (the scripts test UI in screen pixels).</summary>
     public class PolygonCollider2D : Collider2D
@@ -82,7 +79,7 @@ namespace UnityEngine
         public bool OverlapPoint(Vector2 point)
         {
             if (!enabled || !gameObject.activeInHierarchy) return false;
-            Vector2 origin = (Vector2)transform.position + offset;
+            Vector2 origin = transform.position;
             bool inside = false;
             for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
             {

@@ -12,7 +12,6 @@ namespace UnityEngine
         None = 0,
         Return = 13,
         Escape = 27,
-        Space = 32,
         Alpha1 = 49,
         Alpha2 = 50,
         A = 97,

@@ -85,8 +85,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
-
         public Transform GetChild(int index) => children[index];
 
         public void SetAsLastSibling()
@@ -98,12 +96,6 @@ namespace UnityEngine
 
         /// <summary>Moves in the transform's own axes.</summary>
         public void Translate(Vector3 translation) => position += rotation * translation;
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else Translate(translation);
-        }
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
         {
