@@ -22,6 +22,14 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+
+        /// <summary>Stores a control's new value and raises the event when it changed.</summary>
+        internal void Set(ref T0 field, T0 value)
+        {
+            if (EqualityComparer<T0>.Default.Equals(field, value)) return;
+            field = value;
+            Invoke(value);
+        }
     }
 }
 
@@ -64,13 +72,7 @@ namespace UnityEngine.UI
         public float value
         {
             get { return current; }
-            set
-            {
-                value = Mathf.Clamp01(value);
-                if (current == value) return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
+            set { onValueChanged.Set(ref current, Mathf.Clamp01(value)); }
         }
     }
 
@@ -82,12 +84,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return on; }
-            set
-            {
-                if (on == value) return;
-                on = value;
-                onValueChanged.Invoke(value);
-            }
+            set { onValueChanged.Set(ref on, value); }
         }
     }
 
@@ -99,12 +96,7 @@ namespace UnityEngine.UI
         public int value
         {
             get { return current; }
-            set
-            {
-                if (current == value) return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
+            set { onValueChanged.Set(ref current, value); }
         }
     }
 }
