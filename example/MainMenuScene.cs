@@ -18,7 +18,8 @@ public static class MainMenuScene
 
         new GameObject("LoadSettings").AddComponent<LoadSettings>();
         new GameObject("SaveManager").AddComponent<SaveManager>();
-        BuildMusic();
+        Music();
+        BuildMenuMusic();
 
         GameObject loadScreen = Panel("LoadScreen", null);
         MainMenu menu = new GameObject("MainMenu").AddComponent<MainMenu>();
@@ -40,7 +41,8 @@ public static class MainMenuScene
         menu.settingsPanel = SettingsPanel();
     }
 
-    static void BuildMusic()
+    /// <summary>"MusicManager" with its four playing sources, as the menu and the levels hold it.</summary>
+    public static MusicManager Music()
     {
         GameObject manager = new GameObject("MusicManager");
         GameObject[] sources = new GameObject[4];
@@ -57,7 +59,11 @@ public static class MainMenuScene
         music.battleMusic2 = sources[2];
         music.badgerPosseTheme = sources[3];
         music.volumeIncrease = 0.005f;
+        return music;
+    }
 
+    static void BuildMenuMusic()
+    {
         GameObject menuMusic = new GameObject("MenuMusic");
         AudioSource source = menuMusic.AddComponent<AudioSource>();
         source.volume = 0.5f;

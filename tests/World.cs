@@ -118,24 +118,8 @@ public static class World
         return movement;
     }
 
-    /// <summary>"MusicManager" with its four playing sources.</summary>
-    public static MusicManager Music()
-    {
-        GameObject root = Obj("MusicManager");
-        GameObject Source(string name)
-        {
-            GameObject source = Obj(name, root);
-            source.AddComponent<AudioSource>().Play();
-            return source;
-        }
-        MusicManager music = root.AddComponent<MusicManager>();
-        music.levelMusic = Source("LevelMusic");
-        music.battleMusic = Source("BattleMusic");
-        music.battleMusic2 = Source("BattleMusic2");
-        music.badgerPosseTheme = Source("BadgerPosseTheme");
-        music.volumeIncrease = 0.005f;
-        return music;
-    }
+    /// <summary>The same "MusicManager" the Main Menu scene holds.</summary>
+    public static MusicManager Music() => MainMenuScene.Music();
 
     /// <summary>The HUD's ActionNotification text and PartyNotification panel.</summary>
     public static void Notices()
