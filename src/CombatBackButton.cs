@@ -81,6 +81,8 @@ public class CombatBackButton : MonoBehaviour
     void BackFromMove(PartyMemberClass p)
     {
         PlayerMovement move = p.GetComponent<PlayerMovement>();
+        // An attack chosen before moving is undone here too, so later clicks are read as moves again.
+        p.GetComponent<PlayerAttacks>().waitingForAttackInput = false;
         p.GetComponent<PlayerAttacks>().ClearTempBorders();
         move.ClearMovementAttempt();
        

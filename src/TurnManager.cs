@@ -167,6 +167,8 @@ public class TurnManager : MonoBehaviour
         partyMemberAbilities.Remove(member.GetComponent<BaseAbility>());
         combatInterface.partyMembers.Remove(member);
         VictoryScreen.instance.PartyMemberDied(member);
+        // EndCombat writes health back only for the members still in the fight, so a fallen one's is written here.
+        PartyManager.instance.allAnimals[member.animalID].memberCurrentHealth = 0;
         Destroy(member.gameObject);
 
         AfterRemoval(index);
@@ -299,6 +301,10 @@ public class TurnManager : MonoBehaviour
         }
 
         movement.hasMoved = false;
+        // Move and Focus stay locked for the rest of a turn, however it ended; each turn starts with them free.
+        Transform hexMenu = GameObject.FindGameObjectWithTag("PartyMenu").transform.GetChild(0);
+        hexMenu.GetChild(0).GetComponent<TriangleButton>().hasBeenPressed = false;
+        hexMenu.GetChild(4).GetComponent<TriangleButton>().hasBeenPressed = false;
         member.GetComponent<BaseAbility>().CheckCooldown();
         MouseInput.instance.canSwitch = true;
         movement.StartThisTurn();

@@ -146,6 +146,12 @@ public class AbilityTests : GameTest
         poison.mouth = poison.transform;
         f.Fight(new[] { 5 }, 2);
 
+        // Focus and Move lock for the turn; the poison ends it, and the next turn has them free.
+        f.Hex(4);
+        f.Hex(8);
+        f.Hex(0);
+        f.ClickCell(1);
+        Host.Run(1.5f);
         f.Hex(2);
         Assert.Equal(new[] { 12 }, f.At("AttackBorder"));
         f.ClickCell(12);
@@ -155,6 +161,7 @@ public class AbilityTests : GameTest
         Assert.Equal(17, enemy.currentHealth);
         Assert.Equal(new[] { "Poisoned: 3 Damage for 1 more turn" }, Effects(enemy.gameObject));
         NextTurn();
+        Assert.False(f.hex[0].hasBeenPressed || f.hex[4].hasBeenPressed);
         f.Hex(3);
         Assert.Equal(14, enemy.currentHealth);
         Assert.False(enemy.posioned);

@@ -178,10 +178,15 @@ public class TurnTests : GameTest
     {
         CombatFixture f = new CombatFixture();
         CombatItems(f);
-        f.Enemy(12).speed = 0;
+        f.Enemy(6).speed = 0;
         f.Fight(new[] { 0, 1 }, 2, 3);
         GameObject fox = f.Member(0), wolf = f.Member(1);
 
+        // Attack on the enemy beside it, then Back before moving: later clicks are moves again.
+        f.Hex(1);
+        f.Hex(6);
+        Host.Step();
+        Assert.False(fox.GetComponent<PlayerAttacks>().waitingForAttackInput);
         f.Hex(0);
         Assert.NotEmpty(f.At("WalkBorder"));
         f.Hex(6);
@@ -195,7 +200,7 @@ public class TurnTests : GameTest
         f.ClickCell(7);
         Host.Run(1.5f);
         f.Hex(1);
-        Assert.Equal(new[] { 12 }, f.At("AttackBorder"));
+        Assert.Equal(new[] { 6 }, f.At("AttackBorder"));
         f.Hex(6);
         Host.Step();
         Assert.Empty(f.At("AttackBorder"));
@@ -247,6 +252,7 @@ public class TurnTests : GameTest
         Assert.Equal(7, flanker.GetComponent<EnemyMovement>().currentIndex);
         Assert.Equal(flanker.GetComponent<EnemyMovement>(), f.Cell(7).enemySlot);
         Assert.True(wolf == null);
+        Assert.Equal(0, PartyDatabase.instance.members[1].memberCurrentHealth);
         Assert.Null(f.Cell(2).partySlot);
         Assert.Equal(new[] { true, false }, VictoryScreen.instance.partyMemberDied);
         Assert.Equal(fox, VictoryScreen.instance.savedMembers[1].gameObject);
