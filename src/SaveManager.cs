@@ -154,6 +154,9 @@ public class SaveManager : MonoBehaviour {
 		// sees this id.
 		data.checkPointID = 0;
 		data.checkPointName = "- Tutorial Grove -";	/*NOT DYNAMIC BECAUSE CUTSCENE*/
+		// The new game reaches Level One without reading this file, so the last game's clock and completion go here.
+		localGameSeconds = localGameMinutes = localGameHours = 0;
+		localGameComplete = false;
 		bf.Serialize(file, data);
 		file.Close();
 		print("Saving to: " + saveSlotDirectory + fileExtension);
@@ -600,6 +603,7 @@ public class SaveManager : MonoBehaviour {
 		localGameSeconds = loadData.gameSeconds;
 		localGameMinutes = loadData.gameMinutes;
 		localGameHours = loadData.gameHours;
+		localGameComplete = loadData.isGameComplete;
 		GameObject[] respawnPositions = GameObject.FindGameObjectsWithTag("RespawnPosition");
 		GameObject playerOb = GameObject.FindGameObjectWithTag("Player");
 		playerOb.GetComponent<NavMeshMovement>().enabled = false;

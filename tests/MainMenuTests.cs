@@ -81,7 +81,11 @@ public class MainMenuTests : MenuTest
 
         Assert.Equal(new Vector3(2, 3, 0), Find("Pointer").transform.position);
         Assert.Equal("- Den -", Label("NewGameSlot2", 0));
+        // The last game played in this sitting: a new game starts its own clock, not complete.
+        SaveManager.instance.localGameHours = 5;
+        SaveManager.instance.localGameComplete = true;
         Press("NewGameSlot1");
+        Assert.Equal((0f, false), (SaveManager.instance.localGameHours, SaveManager.instance.localGameComplete));
         using (FileStream file = File.OpenRead(SavePath("Slot1.fox")))
         {
             PlayerData data = (PlayerData)new BinaryFormatter().Deserialize(file);

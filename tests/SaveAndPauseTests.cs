@@ -12,7 +12,7 @@ public class SaveAndPauseTests : GameTest
         Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
         PlayerData saved = new PlayerData
         {
-            loadedLevelName = "Level One", gameMinutes = 12, gameHours = 1, checkPointID = 2, checkPointName = "- Riverbank -",
+            loadedLevelName = "Level One", gameMinutes = 12, gameHours = 1, checkPointID = 2, checkPointName = "- Riverbank -", isGameComplete = true,
             dialogueDone = new List<bool> { false, true }, fightsDone = new List<bool> { true, false },
             partyMembersCollected = new List<bool> { true, true, false, true, false, false, false, false, false },
             inventoryIds = new List<int> { 1, 0 }, berriesCollected = new List<bool> { true, false }, followerIds = new List<int> { 0 },
@@ -47,6 +47,7 @@ public class SaveAndPauseTests : GameTest
         Assert.Equal(new Vector3(20, 0, 10), player.transform.position);
         Assert.Equal(2, player.GetComponent<LastCheckpointEncountered>().lastCheckpointVisited);
         Assert.Equal((1f, 12f), (SaveManager.instance.localGameHours, SaveManager.instance.localGameMinutes));
+        Assert.True(SaveManager.instance.localGameComplete);
         GameObject follower = Assert.Single(player.GetComponent<OverworldFollowers>().followers);
         Assert.Equal("OverworldWolfCub(Clone)", follower.name);
         Assert.Equal(new Vector3(20, 0, 9), follower.transform.position);
