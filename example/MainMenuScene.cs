@@ -58,6 +58,8 @@ public static class MainMenuScene
         music.battleMusic = sources[1];
         music.battleMusic2 = sources[2];
         music.badgerPosseTheme = sources[3];
+        // MusicManager.Start silences the others; the badger theme waits, silent, for its zone.
+        sources[3].GetComponent<AudioSource>().volume = 0;
         music.volumeIncrease = 0.005f;
         return music;
     }

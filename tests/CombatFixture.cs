@@ -176,6 +176,7 @@ public class CombatFixture
         Obj("Mesh", Obj("Body", model)).AddComponent<MeshRenderer>();
         Particles(model);
         prefab.AddComponent<BoxCollider>();
+        prefab.AddComponent<Rigidbody>();
         prefab.AddComponent<PartyMemberClass>().animalID = id;
         PlayerMovement move = prefab.AddComponent<PlayerMovement>();
         move.walkBorder = Host.Prefab("WalkBorder");
@@ -213,6 +214,7 @@ public class CombatFixture
         model.AddComponent<Animator>();
         Particles(model);
         enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<Rigidbody>();
         EnemyClass stats = enemy.AddComponent<EnemyClass>();
         stats.animalName = name;
         stats.speed = 1;

@@ -167,7 +167,6 @@ public class OverworldTests : GameTest
         MusicManager music = World.Music();
         AudioSource level = music.levelMusic.GetComponent<AudioSource>(), badger = music.badgerPosseTheme.GetComponent<AudioSource>();
         AudioSource[] battle = { music.battleMusic.GetComponent<AudioSource>(), music.battleMusic2.GetComponent<AudioSource>() };
-        badger.volume = 0;
         Transform player = World.Player(Vector3.zero).transform;
         Box("BadgerZone", new Vector3(20, 0, 0), new Vector3(6, 6, 6)).AddComponent<MusicTrigger>();
         Host.Run(2f);
@@ -235,6 +234,7 @@ public class OverworldTests : GameTest
         Host.Step();
         GameObject paw = World.Obj("Pawprint");
         paw.AddComponent<BoxCollider>();
+        paw.AddComponent<Rigidbody>();
         Animator pawAnim = paw.AddComponent<Animator>();
         PawprintSpawn map = paw.AddComponent<PawprintSpawn>();
         map.levelOneText = World.Add<Animator>("LevelOneBanner").gameObject;
@@ -372,6 +372,11 @@ public class OverworldTests : GameTest
         TutorialUI zone = Box("MoveTutorialZone", new Vector3(10, 0, 0), new Vector3(4, 4, 4)).AddComponent<TutorialUI>();
         Animator prompt = World.Add<Animator>("MovePrompt");
         zone.UIText = prompt.gameObject;
+        // A second zone on the ground: the ground is no player, so a right click elsewhere leaves it unplayed.
+        TutorialUI grounded = Box("SearchTutorialZone", new Vector3(-10, 0, 0), new Vector3(4, 4, 4)).AddComponent<TutorialUI>();
+        Animator groundedPrompt = World.Add<Animator>("SearchPrompt");
+        grounded.UIText = groundedPrompt.gameObject;
+        Box("Ground", new Vector3(-10, -2, 0), new Vector3(40, 1, 40), trigger: false);
         TutorialBanner banner = World.Add<TutorialBanner>("TutorialBanner");
         banner.anim = banner.gameObject.AddComponent<Animator>();
         banner.textObject = World.Add<Text>("BannerText", banner.gameObject).gameObject;
@@ -400,6 +405,9 @@ public class OverworldTests : GameTest
         Host.Press(KeyCode.Mouse1);
         Host.Step();
         Assert.Equal((false, true), (banner.anim.GetBool("Show"), banner.anim.GetBool("Close")));
+        player.position = new Vector3(-10, 0, 0);
+        Host.Step();
+        Assert.True(groundedPrompt.GetBool("Open"));
         banner.OpenTutorialBanner();
         Assert.Equal("Press E to search", banner.textObject.GetComponent<Text>().text);
         banner.ForceTutorialClose();

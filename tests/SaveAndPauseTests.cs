@@ -103,6 +103,9 @@ public class SaveAndPauseTests : GameTest
 
         World.Click("Save Game");
         Assert.True(menu.savePanel.activeSelf && menu.saveMenuUp && !menu.restPanel.activeSelf);
+        // The game is paused: no trigger reads E, so the rest panel stays shut.
+        Press(KeyCode.E);
+        Assert.False(menu.restPanel.activeSelf);
         World.Click("SaveSlot2");
 
         PlayerData data;

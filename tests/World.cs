@@ -91,13 +91,14 @@ public static class World
         return db;
     }
 
-    /// <summary>The fox: tagged and named Player, child 0 its model, with the camera's tracking point.</summary>
+    /// <summary>The fox: tagged and named Player, child 0 its model, with the camera's tracking point and the Rigidbody that makes its triggers fire.</summary>
     public static GameObject Player(Vector3 at)
     {
         GameObject player = Obj("Player", tag: "Player", at: at);
         Obj("FoxModel", player).AddComponent<Animator>();
         Obj("CameraTrackingPoint", player);
         player.AddComponent<BoxCollider>();
+        player.AddComponent<Rigidbody>();
         player.AddComponent<NavMeshAgent>();
         player.AddComponent<NavMeshMovement>().layerMask = 1 << Ground;
         player.AddComponent<LastCheckpointEncountered>();

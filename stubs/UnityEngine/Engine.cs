@@ -80,7 +80,8 @@ namespace UnityEngine
             Time.deltaTime = step * Time.timeScale;
             time += Time.deltaTime;
             Input.BeginFrame();
-            Physics.SendTriggers();
+            // Trigger messages come from the physics step, which does not run while the game is paused.
+            if (Time.timeScale > 0f) Physics.SendTriggers();
 
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
             {

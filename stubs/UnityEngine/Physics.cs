@@ -69,6 +69,9 @@ namespace UnityEngine
         internal override Vector3 Size => size;
     }
 
+    /// <summary>Holds nothing: a trigger sends its messages only when one of the two colliders has a Rigidbody on it or above it.</summary>
+    public class Rigidbody : Component { }
+
     public class Collider2D : Behaviour { }
 
     /// <summary>Tests points in the plane of its transform (the scripts test UI in screen pixels).</summary>
@@ -141,7 +144,7 @@ namespace UnityEngine
         static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b) =>
             a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
 
-        /// <summary>Sends OnTriggerEnter, Stay and Exit for every pair of overlapping colliders of which one is a trigger.</summary>
+        /// <summary>Sends OnTriggerEnter, Stay and Exit for every pair of overlapping colliders of which one is a trigger and one has a Rigidbody.</summary>
         internal static void SendTriggers()
         {
             List<Collider> colliders = Active();
@@ -155,6 +158,7 @@ namespace UnityEngine
                 {
                     Collider b = colliders[j];
                     if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger) || !Overlap(boxes[a], boxes[b])) continue;
+                    if (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null) continue;
                     var pair = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
                     now.Add(pair);
                 }
