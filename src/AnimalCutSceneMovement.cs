@@ -61,16 +61,14 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[0].SetBool("isMoving", true);
-                // Translate works in local space by default, which is why the root is left
-                // unrotated while moving and only child 0 is turned to face the way.
-                animals[0].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                // Only child 0 is turned to face the way while moving.
+                animals[0].transform.position = Vector3.MoveTowards(animals[0].transform.position, waypoint[0].transform.position, Time.deltaTime * 12);
                 animals[0].transform.GetChild(0).eulerAngles = new Vector3(0, 180, 0);
             }
             else
             {
                 animators[0].SetBool("isMoving", false);
-                // The root is rotated only once arrived, so changing it while moving would also
-                // bend the Translate direction.
+                // The root is rotated only once arrived.
                 animals[0].transform.eulerAngles = new Vector3(0, -85, 0);
             }
 
@@ -79,7 +77,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction2.magnitude > 0.1f)
             {
                 animators[1].SetBool("isMoving", true);
-                animals[1].transform.Translate(direction2.normalized * Time.deltaTime * 12);
+                animals[1].transform.position = Vector3.MoveTowards(animals[1].transform.position, waypoint[1].transform.position, Time.deltaTime * 12);
                 animals[1].transform.GetChild(0).eulerAngles = new Vector3(0, 180, 0);
             }
             else
@@ -93,7 +91,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction3.magnitude > 0.1f)
             {
                 animators[2].SetBool("isMoving", true);
-                animals[2].transform.Translate(direction3.normalized * Time.deltaTime * 12);
+                animals[2].transform.position = Vector3.MoveTowards(animals[2].transform.position, waypoint[2].transform.position, Time.deltaTime * 12);
                 animals[2].transform.GetChild(0).eulerAngles = new Vector3(0, 0, 0);
             }
             else
@@ -107,7 +105,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction4.magnitude > 0.1f)
             {
                 animators[3].SetBool("isMoving", true);
-                animals[3].transform.Translate(direction4.normalized * Time.deltaTime * 12);
+                animals[3].transform.position = Vector3.MoveTowards(animals[3].transform.position, waypoint[3].transform.position, Time.deltaTime * 12);
                 animals[3].transform.GetChild(0).eulerAngles = new Vector3(0, 0, 0);
             }
             else
@@ -125,7 +123,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[4].SetBool("isMoving", true);
-                animals[4].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[4].transform.position, Time.deltaTime * 12);
                 animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 190, 0);
             }
             else
@@ -148,7 +146,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
                 if (direction.magnitude > 0.1f)
                 {
                     animators[4].SetBool("isMoving", true);
-                    animals[4].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                    animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[4].transform.position, Time.deltaTime * 12);
                     animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 190, 0);
                 }
                 else
@@ -168,7 +166,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
                 if (direction2.magnitude > 0.1f)
                 {
                     animators[4].SetBool("isMoving", true);
-                    animals[4].transform.Translate(direction2.normalized * Time.deltaTime * 12);
+                    animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[5].transform.position, Time.deltaTime * 12);
                     animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 270, 0);
                     // Setting finishRun here makes the slower exit block below run every frame
                     // from now on, even after the line changes.
@@ -194,7 +192,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             {
                 animators[4].SetBool("isMoving", true);
                 // No factor of 12 here, so this exit runs at 1 unit per second.
-                animals[4].transform.Translate(direction.normalized * Time.deltaTime);
+                animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[5].transform.position, Time.deltaTime);
                 animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 270, 0);
             }
             else
@@ -219,7 +217,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction1.magnitude > 0.1f)
             {
                 animators[0].SetBool("isMoving", true);
-                animals[0].transform.Translate(direction1.normalized * Time.deltaTime * 12);
+                animals[0].transform.position = Vector3.MoveTowards(animals[0].transform.position, waypoint[6].transform.position, Time.deltaTime * 12);
                 animals[0].transform.GetChild(0).eulerAngles = new Vector3(0, 180, 0);
             }
             else
@@ -233,7 +231,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction2.magnitude > 0.1f)
             {
                 animators[1].SetBool("isMoving", true);
-                animals[1].transform.Translate(direction2.normalized * Time.deltaTime * 12);
+                animals[1].transform.position = Vector3.MoveTowards(animals[1].transform.position, waypoint[7].transform.position, Time.deltaTime * 12);
                 animals[1].transform.GetChild(0).eulerAngles = new Vector3(0, 180, 0);
             }
             else
@@ -247,7 +245,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction3.magnitude > 0.1f)
             {
                 animators[2].SetBool("isMoving", true);
-                animals[2].transform.Translate(direction3.normalized * Time.deltaTime * 12);
+                animals[2].transform.position = Vector3.MoveTowards(animals[2].transform.position, waypoint[8].transform.position, Time.deltaTime * 12);
                 animals[2].transform.GetChild(0).eulerAngles = new Vector3(0, 0, 0);
             }
             else
@@ -261,7 +259,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction4.magnitude > 0.1f)
             {
                 animators[3].SetBool("isMoving", true);
-                animals[3].transform.Translate(direction4.normalized * Time.deltaTime * 12);
+                animals[3].transform.position = Vector3.MoveTowards(animals[3].transform.position, waypoint[9].transform.position, Time.deltaTime * 12);
                 animals[3].transform.GetChild(0).eulerAngles = new Vector3(0, 0, 0);
             }
             else
@@ -275,7 +273,7 @@ public class AnimalCutSceneMovement : MonoBehaviour
             if (direction5.magnitude > 0.1f)
             {
                 animators[4].SetBool("isMoving", true);
-                animals[4].transform.Translate(direction5.normalized * Time.deltaTime * 12);
+                animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[10].transform.position, Time.deltaTime * 12);
                 animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 25, 0);
             }
             else

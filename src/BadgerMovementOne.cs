@@ -43,7 +43,7 @@ public class BadgerMovementOne : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[0].SetBool("isMoving", true);
-                animals[0].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[0].transform.position = Vector3.MoveTowards(animals[0].transform.position, waypoint[0].transform.position, Time.deltaTime * 12);
                 animals[0].transform.GetChild(0).eulerAngles = new Vector3(0, 315, 0);
                 // Set each frame while walking and cleared on arrival, so PlayDialogue can tell
                 // whether a badger is still moving.
@@ -63,7 +63,7 @@ public class BadgerMovementOne : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[1].SetBool("isMoving", true);
-                animals[1].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[1].transform.position = Vector3.MoveTowards(animals[1].transform.position, waypoint[1].transform.position, Time.deltaTime * 12);
                 animals[1].transform.GetChild(0).eulerAngles = new Vector3(0, 135, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -82,7 +82,7 @@ public class BadgerMovementOne : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[2].SetBool("isMoving", true);
-                animals[2].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[2].transform.position = Vector3.MoveTowards(animals[2].transform.position, waypoint[2].transform.position, Time.deltaTime * 12);
                 animals[2].transform.GetChild(0).eulerAngles = new Vector3(0, 315, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -101,7 +101,7 @@ public class BadgerMovementOne : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[3].SetBool("isMoving", true);
-                animals[3].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[3].transform.position = Vector3.MoveTowards(animals[3].transform.position, waypoint[3].transform.position, Time.deltaTime * 12);
                 animals[3].transform.GetChild(0).eulerAngles = new Vector3(0, 135, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -121,7 +121,7 @@ public class BadgerMovementOne : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[4].SetBool("isMoving", true);
-                animals[4].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[4].transform.position, Time.deltaTime * 12);
                 animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 315, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -141,7 +141,7 @@ public class BadgerMovementOne : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[5].SetBool("isMoving", true);
-                animals[5].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[5].transform.position = Vector3.MoveTowards(animals[5].transform.position, waypoint[5].transform.position, Time.deltaTime * 12);
                 animals[5].transform.GetChild(0).eulerAngles = new Vector3(0, 135, 0);
                 dialogueScript.badgerMoving = true;
             }

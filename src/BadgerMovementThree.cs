@@ -43,7 +43,7 @@ public class BadgerMovementThree : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[0].SetBool("isMoving", true);
-                animals[0].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[0].transform.position = Vector3.MoveTowards(animals[0].transform.position, waypoint[0].transform.position, Time.deltaTime * 12);
                 animals[0].transform.GetChild(0).eulerAngles = new Vector3(0, 280, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -61,7 +61,7 @@ public class BadgerMovementThree : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[1].SetBool("isMoving", true);
-                animals[1].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[1].transform.position = Vector3.MoveTowards(animals[1].transform.position, waypoint[1].transform.position, Time.deltaTime * 12);
                 animals[1].transform.GetChild(0).eulerAngles = new Vector3(0, 310, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -80,7 +80,7 @@ public class BadgerMovementThree : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[2].SetBool("isMoving", true);
-                animals[2].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[2].transform.position = Vector3.MoveTowards(animals[2].transform.position, waypoint[2].transform.position, Time.deltaTime * 12);
                 animals[2].transform.GetChild(0).eulerAngles = new Vector3(0, 260, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -99,7 +99,7 @@ public class BadgerMovementThree : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[3].SetBool("isMoving", true);
-                animals[3].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[3].transform.position = Vector3.MoveTowards(animals[3].transform.position, waypoint[3].transform.position, Time.deltaTime * 12);
                 animals[3].transform.GetChild(0).eulerAngles = new Vector3(0, 320, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -119,7 +119,7 @@ public class BadgerMovementThree : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[5].SetBool("isMoving", true);
-                animals[5].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[5].transform.position = Vector3.MoveTowards(animals[5].transform.position, waypoint[5].transform.position, Time.deltaTime * 12);
                 animals[5].transform.GetChild(0).eulerAngles = new Vector3(0, 100, 0);
                 dialogueScript.badgerMoving = true;
             }
@@ -140,7 +140,7 @@ public class BadgerMovementThree : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[6].SetBool("isMoving", true);
-                animals[6].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[6].transform.position = Vector3.MoveTowards(animals[6].transform.position, waypoint[0].transform.position, Time.deltaTime * 12);
                 animals[6].transform.GetChild(0).eulerAngles = new Vector3(0, 290, 0);
                 dialogueScript.badgerMoving = true;
             }

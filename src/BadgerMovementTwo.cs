@@ -44,7 +44,7 @@ public class BadgerMovementTwo : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[1].SetBool("isMoving", true);
-                animals[1].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[1].transform.position = Vector3.MoveTowards(animals[1].transform.position, waypoint[1].transform.position, Time.deltaTime * 12);
                 animals[1].transform.GetChild(0).eulerAngles = new Vector3(0, 100, 0);
                 // Logs every frame while a badger walks.
                 print("working");
@@ -64,7 +64,7 @@ public class BadgerMovementTwo : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[2].SetBool("isMoving", true);
-                animals[2].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[2].transform.position = Vector3.MoveTowards(animals[2].transform.position, waypoint[2].transform.position, Time.deltaTime * 12);
                 animals[2].transform.GetChild(0).eulerAngles = new Vector3(0, 290, 0);
                 print("working");
                 dialogueScript.badgerMoving = true;
@@ -84,7 +84,7 @@ public class BadgerMovementTwo : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[3].SetBool("isMoving", true);
-                animals[3].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[3].transform.position = Vector3.MoveTowards(animals[3].transform.position, waypoint[3].transform.position, Time.deltaTime * 12);
                 animals[3].transform.GetChild(0).eulerAngles = new Vector3(0, 100, 0);
                 print("working");
                 dialogueScript.badgerMoving = true;
@@ -104,7 +104,7 @@ public class BadgerMovementTwo : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[4].SetBool("isMoving", true);
-                animals[4].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[4].transform.position = Vector3.MoveTowards(animals[4].transform.position, waypoint[4].transform.position, Time.deltaTime * 12);
                 animals[4].transform.GetChild(0).eulerAngles = new Vector3(0, 290, 0);
                 print("working");
                 dialogueScript.badgerMoving = true;
@@ -124,7 +124,7 @@ public class BadgerMovementTwo : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[5].SetBool("isMoving", true);
-                animals[5].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[5].transform.position = Vector3.MoveTowards(animals[5].transform.position, waypoint[5].transform.position, Time.deltaTime * 12);
                 animals[5].transform.GetChild(0).eulerAngles = new Vector3(0, 100, 0);
                 print("working");
                 dialogueScript.badgerMoving = true;
@@ -145,7 +145,7 @@ public class BadgerMovementTwo : MonoBehaviour
             if (direction.magnitude > 0.1f)
             {
                 animators[6].SetBool("isMoving", true);
-                animals[6].transform.Translate(direction.normalized * Time.deltaTime * 12);
+                animals[6].transform.position = Vector3.MoveTowards(animals[6].transform.position, waypoint[0].transform.position, Time.deltaTime * 12);
                 animals[6].transform.GetChild(0).eulerAngles = new Vector3(0, 290, 0);
                 print("working");
                 dialogueScript.badgerMoving = true;

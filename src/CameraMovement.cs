@@ -52,7 +52,8 @@ public class CameraMovement : MonoBehaviour
         foxTarget = GameObject.Find("CameraTrackingPoint");
         target = foxTarget;
         horizontalRotation = cameraHolder.transform.eulerAngles.y;
-        verticalRotation = cameraHolder.transform.eulerAngles.x;
+        // eulerAngles gives 0 to 360; the pitch is clamped about 0, so an upward look is read as negative.
+        verticalRotation = Mathf.DeltaAngle(0f, cameraHolder.transform.eulerAngles.x);
     }
 
     /// <summary>
@@ -62,7 +63,7 @@ public class CameraMovement : MonoBehaviour
     public void SetRotation()
     {
         horizontalRotation = cameraHolder.transform.eulerAngles.y;
-        verticalRotation = cameraHolder.transform.eulerAngles.x;
+        verticalRotation = Mathf.DeltaAngle(0f, cameraHolder.transform.eulerAngles.x);
     }
 
     // Update is called once per frame

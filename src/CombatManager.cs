@@ -236,9 +236,8 @@ public class CombatManager : MonoBehaviour
         Vector3 difference = destination - player.transform.position;
         if (difference.magnitude > 0.1f)
         {
-            // Moves at 8 units per second in the root's local space. That matches world space
-            // because the root is spawned with identity rotation and only child 0 is turned.
-            player.transform.Translate(difference.normalized * Time.deltaTime * 8);
+            // Moves at 8 units per second and stops on the cell, however long the frame.
+            player.transform.position = Vector3.MoveTowards(player.transform.position, destination, Time.deltaTime * 8);
         }
         else
         {

@@ -52,7 +52,8 @@ public class CombatTutorials : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.Return))
             {
                 CloseBanner();
-                // Enter restores the time scale that DelayedPause set to zero.
+                // Enter drops a DelayedPause still waiting and restores the time scale it set to zero.
+                StopAllCoroutines();
                 Time.timeScale = 1.0f;
                 anim.SetBool("Open", false);
             }

@@ -143,6 +143,7 @@ public class EnemyMovement : MonoBehaviour
 		// Sets how many of the best-scoring cells the random pick draws from; it drops by 3 for
 		// each flank case found, so it can go to zero or below.
 		int movementMax = 3;
+		partyPositions.Clear(); // Party members may have moved since this enemy's last turn
 		foreach (SingleCell cell in TurnManager.instance.currentGridManager.cellArray) // Cycle through each cell in the room
 		{
 			if (cell.partySlot != null && !cell.partySlot.GetComponent<PlayerMovement>().isStealthed) // If there is a party member that can be targeted
@@ -153,14 +154,13 @@ public class EnemyMovement : MonoBehaviour
 
 		foreach (SingleCell cell in TurnManager.instance.currentGridManager.cellArray) // Cycle through each cell in the room
 		{
+			// Reset once per cell, so the scores for every visible party member add up.
+			cell.aiMovementValue = 0;
 			foreach (SingleCell partyMember in partyPositions) // Cycle through each of the party position in the current room
 			{
 				float distanceFromPartyMember = (Mathf.Abs(cell.cellcubeCoordinates.x - partyMember.cellcubeCoordinates.x) +
 					Mathf.Abs(cell.cellcubeCoordinates.y - partyMember.cellcubeCoordinates.y) +
 					Mathf.Abs(cell.cellcubeCoordinates.z - partyMember.cellcubeCoordinates.z)) / 2; // Distance between cell and each of party cells
-				// The reset runs for each party member, so with several visible party members a
-				// cell only keeps the score from the last one in the list.
-				cell.aiMovementValue = 0;
 
 				if (distanceFromPartyMember == 1) // If we are in 1 square of attacking distance
 				{
@@ -399,11 +399,11 @@ public class EnemyMovement : MonoBehaviour
 	void Moving()
 	{
 		Vector3 moveDirection = destination - transform.position; // Get the vector to the new cell being moved to
-		// Steps stop within 0.1 units of the cell centre; at 8 units a second a step whose frame
-		// jump is over 0.1 may overshoot and swing back.
+		// Steps at 8 units a second and stops on the cell centre, so a long frame can't overshoot
+		// it.
 		if (moveDirection.magnitude > 0.1f) // If far away still
 		{
-			transform.Translate(moveDirection.normalized * Time.deltaTime * 8); // Continue to move towards it
+			transform.position = Vector3.MoveTowards(transform.position, destination, Time.deltaTime * 8); // Continue to move towards it
 		}
 		else // If close enough
 		{

@@ -36,12 +36,11 @@ public class FadeScript : MonoBehaviour
         {
             // fadeTime is taken off each frame, not per second, so 0.02 clears the overlay in 50
             // frames whatever the frame rate.
-            imageColor.a -= fadeTime;
+            imageColor.a = Mathf.Clamp01(imageColor.a - fadeTime);
             image.color = imageColor;
         }
 
-        // An exact match with Color.clear needs RGB of zero and alpha landing exactly on 0, and
-        // alpha is not clamped.
+        // A match with Color.clear needs RGB of zero; alpha is clamped, so it lands on 0.
         if (image.color == Color.clear && ranOnce == false)
         { 
             ranOnce = true;
@@ -52,12 +51,11 @@ public class FadeScript : MonoBehaviour
         if(exitLevel == true)
         {
             image.enabled = true;
-            imageColor.a += fadeTime;
+            imageColor.a = Mathf.Clamp01(imageColor.a + fadeTime);
             image.color = imageColor;
         }
 
-        // screenFaded is only raised after the fade in has finished and alpha has reached exactly
-        // 1.
+        // screenFaded is only raised after the fade in has finished and alpha has reached 1.
         if (image.color == Color.black && ranOnce == true)
         {
             screenFaded = true;

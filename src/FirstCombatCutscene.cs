@@ -181,7 +181,7 @@ public class FirstCombatCutscene : MonoBehaviour
         {
             anim.SetBool("isMoving", true);
             playerModel.transform.LookAt(movePoint);
-            player.transform.Translate(direction.normalized * Time.deltaTime * 12);
+            player.transform.position = Vector3.MoveTowards(player.transform.position, movePoint.position, Time.deltaTime * 12);
         }
         else
         {

@@ -31,9 +31,9 @@ public class FleeFromCombat : MonoBehaviour
 
     public void Flee()
     {
-        // The rotation y here is a quaternion component, not an angle in degrees, and Cos and Sin
-        // take radians, so the 140 and 220 are not degrees of turn.
-        float angle = Random.Range(animalModel.transform.rotation.y + 140, animalModel.transform.rotation.y + 220);
+        // The model faces yaw degrees clockwise from +z, which is 90 - yaw counter-clockwise from +x
+        // as Cos and Sin read it; 140 to 220 degrees further round is away from that facing.
+        float angle = (90 - Random.Range(animalModel.transform.eulerAngles.y + 140, animalModel.transform.eulerAngles.y + 220)) * Mathf.Deg2Rad;
         Vector3 marker = new Vector3((transform.position.x + fleeRadius * Mathf.Cos(angle)), transform.position.y, (transform.position.z + fleeRadius * Mathf.Sin(angle)));
         print(marker);
 

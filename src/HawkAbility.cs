@@ -82,12 +82,12 @@ public class HawkAbility : BaseAbility
                 GameObject.FindGameObjectWithTag("PartyMenu").transform.GetChild(2).gameObject.SetActive(false);
                 //move the player to the space;
                 direction = (clickedCell.cellcubeCoordinates - currentCell.cellcubeCoordinates);
-                // Divides the jump vector by 3, so for a 3-cell dive it becomes a one-cell step,
-                // e.g. (0,-3,3) becomes (0,-1,1). CheckDamage then hits the cell one step out from
-                // the start and the one one step back from the landing cell.
-                direction.x = direction.x / 3;
-                direction.y = direction.y / 3;
-                direction.z = direction.z / 3;
+                // Divides the jump vector by diveRange to a one-cell step, e.g. (0,-3,3) becomes
+                // (0,-1,1). CheckDamage then hits the cell one step out from the start and the one
+                // one step back from the landing cell.
+                direction.x = direction.x / diveRange;
+                direction.y = direction.y / diveRange;
+                direction.z = direction.z / diveRange;
                 destination = clickedCell.transform.position;
                 StartCoroutine(PlayAnimation());
                 PlayAbilitySound();
@@ -144,7 +144,8 @@ public class HawkAbility : BaseAbility
                 }
             }
 
-            if(cell.cellcubeCoordinates == currentCell.cellcubeCoordinates + direction && cell.enemySlot != null)
+            // On a two-cell dive both checks name the same cell, which is hit once.
+            else if(cell.cellcubeCoordinates == currentCell.cellcubeCoordinates + direction && cell.enemySlot != null)
             {
                 EnemyClass _e = cell.enemySlot.GetComponent<EnemyClass>();
                 print("Hawk swooped and hit " + cell.enemySlot.GetComponent<EnemyClass>().animalName);
@@ -159,13 +160,12 @@ public class HawkAbility : BaseAbility
 
     private void Moving()
     {
-        // Moves at 7 units per second until within 0.1 units of the destination; the final offset
-        // is left as it is, without snapping.
+        // Moves at 7 units per second until it reaches the destination.
         Vector3 currentLocation = destination - this.transform.position;
 
         if (currentLocation.magnitude > 0.1f)
         {
-            transform.Translate(currentLocation.normalized * Time.deltaTime * 7);
+            transform.position = Vector3.MoveTowards(transform.position, destination, Time.deltaTime * 7);
         }
 
         else

@@ -14,7 +14,8 @@ public class MusicTrigger : MonoBehaviour
     {
         if(other.gameObject.tag == "Player")
         {
-            //booleans on the music manager to crossfade music
+            //booleans on the music manager to crossfade music; a fade back still running stops, as both pull the other track down
+            MusicManager.instance.switchToMainMusic = false;
             MusicManager.instance.switchToBadgerTheme = true;
         }
     }
@@ -23,7 +24,8 @@ public class MusicTrigger : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
-            //booleans on the music manager to crossfade music
+            //booleans on the music manager to crossfade music; a badger fade still running stops
+            MusicManager.instance.switchToBadgerTheme = false;
             MusicManager.instance.switchToMainMusic = true;
         }
     }

@@ -59,12 +59,12 @@ public class OwlCutscene : MonoBehaviour
                 currentLine++;
                 canContinueDialogue = false;
                 // The next line starts typing before the end check below; if it is past the last
-                // line, TypeText calls EndDialogue itself, so EndDialogue can run twice on the
-                // final click.
+                // line, TypeText calls EndDialogue itself, so the check only ends a dialogue still
+                // running.
                 StartCoroutine("TypeText");
 
 
-                if (currentLine > splitLines.Length - 1)
+                if (currentLine > splitLines.Length - 1 && speechBubbleFollowing)
                 {
                     EndDialogue();
                 }

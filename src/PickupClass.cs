@@ -52,6 +52,7 @@ public class PickupClass : MonoBehaviour, ICollectable {
 			if (!CurrentInventory.instance.slotFilled[i]){
 				CurrentInventory.instance.AddItemToInventory(pickupID);
 				GetComponentInChildren<MeshRenderer>().enabled = false;
+				pickupUI.enabled = false;
 				// Disabling this script stops Update, so the same pickup cannot be collected
 				// twice.
 				GetComponent<PickupClass>().enabled = false;

@@ -217,6 +217,8 @@ public class PlayerAttacks : MonoBehaviour
         // at a removed unit.
         TurnManager.instance.currentGridManager.cellArray[eMovement.currentIndex].enemySlot = null; //remove enemy from the cell
         TurnManager.instance.RemoveEnemyFromTurn(_enemy);
+        // The turn ends through RemoveEnemyFromTurn here, not TurnEnd, so the spit is spent here too.
+        viperSpit = false;
     }
 
     IEnumerator EnemyAttackAnimation(EnemyClass enemy)

@@ -335,7 +335,7 @@ public class PlayerMovement : MonoBehaviour
         // Movement at 10 units per second; within 0.1 units the cell counts as reached and the
         // next step is chosen.
         if(directionVector.magnitude > 0.1f) {
-            transform.Translate(directionVector.normalized * Time.deltaTime * 10);
+            transform.position = Vector3.MoveTowards(transform.position, destination, Time.deltaTime * 10);
         }
         else {
             MoveBetweenCells();
@@ -375,6 +375,12 @@ public class PlayerMovement : MonoBehaviour
             }
             
             playerMov.tempWalkRangeBorders.Clear();
+
+            foreach (GameObject flankBorder in playerMov.flankBorders) {
+                Destroy(flankBorder);
+            }
+
+            playerMov.flankBorders.Clear();
         }
 
         TurnManager.instance.currentTakingTurn = this.turnIndex;

@@ -32,6 +32,7 @@ public class PreviewSaveFiles : MonoBehaviour {
             if (File.Exists(SaveManager.instance.saveSlotDirectory + n.ToString() + ".fox"))
             {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new SaveManager.SaveDataBinder();
                 FileStream file = File.Open(SaveManager.instance.saveSlotDirectory + n.ToString() + ".fox", FileMode.Open);
                 PlayerData data = (PlayerData)bf.Deserialize(file);
 

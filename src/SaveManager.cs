@@ -895,7 +895,7 @@ public class SaveManager : MonoBehaviour {
 	}
 
 	//Only lets the save data and plain values through when reading a save file
-	class SaveDataBinder : SerializationBinder {
+	public class SaveDataBinder : SerializationBinder {
 		/// <summary>
 		/// Any type outside the allowed set throws SerializationException, so the load fails
 		/// instead of building that object.

@@ -90,11 +90,11 @@ public class SnakeCutscene : MonoBehaviour
                 currentLine++;
                 canContinueDialogue = false;
                 // Starts typing before the bounds check; past the last line TypeText ends the
-                // dialogue as well, so EndDialogue may run twice.
+                // dialogue itself, so the check only ends a dialogue still running.
                 StartCoroutine("TypeText");
 
 
-                if (currentLine > splitLines.Length - 1)
+                if (currentLine > splitLines.Length - 1 && speechBubbleFollowing)
                 {
                     EndDialogue();                                        
                 }

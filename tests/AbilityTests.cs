@@ -77,21 +77,23 @@ public class AbilityTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
-    [Fact]
-    public void J33_HawkDeadlySwoop_DivesThreeCellsHittingTheEnemyOnItsPath()
+    [Theory]
+    [InlineData(3, new[] { 15, 18 }, 18)]
+    [InlineData(2, new[] { 0, 4, 11, 13 }, 13)] // the enemy on cell 7 is the one cell between: it is hit once
+    public void J33_HawkDeadlySwoop_DivesDiveRangeCellsHittingTheEnemyOnItsPath(int diveRange, int[] borders, int landing)
     {
         Scene(7);
-        Prefab<HawkAbility>(2).diveRange = 3;
+        Prefab<HawkAbility>(2).diveRange = diveRange;
         f.Fight(new[] { 2 }, 2);
         GameObject hawk = f.Member(2);
 
         f.Hex(2);
-        Assert.Equal(new[] { 15, 18 }, f.At("WalkBorder"));
-        f.ClickCell(18);
+        Assert.Equal(borders, f.At("WalkBorder"));
+        f.ClickCell(landing);
         Host.Run(2f);
-        Assert.True(Vector3.Distance(hawk.transform.position, f.Cell(18).transform.position) < 0.2f);
-        Assert.Equal(18, hawk.GetComponent<PlayerMovement>().currentIndex);
-        Assert.Equal(hawk.GetComponent<PlayerMovement>(), f.Cell(18).partySlot);
+        Assert.True(Vector3.Distance(hawk.transform.position, f.Cell(landing).transform.position) < 0.2f);
+        Assert.Equal(landing, hawk.GetComponent<PlayerMovement>().currentIndex);
+        Assert.Equal(hawk.GetComponent<PlayerMovement>(), f.Cell(landing).partySlot);
         Assert.Null(f.Cell(2).partySlot);
         Assert.Equal(19, enemy.currentHealth);
         Assert.Empty(f.At("WalkBorder"));

@@ -116,6 +116,7 @@ public class CombatTests : GameTest
         CombatFixture f = new CombatFixture();
         EnemyClass enemy = f.Enemy(7);
         enemy.maxHealth = 4;
+        PartyDatabase.instance.members[1].combatPrefab.GetComponent<PlayerAttacks>().viperSpit = true; // a spit for one attack
         f.Fight(new[] { 0, 1 }, 2, 3);
         GameObject fox = f.Member(0), wolf = f.Member(1);
         f.Hex(0);
@@ -135,6 +136,7 @@ public class CombatTests : GameTest
         f.ClickCell(7);
         Host.Run(1.5f);
         Assert.True(enemy == null);
+        Assert.False(wolf.GetComponent<PlayerAttacks>().viperSpit);
         Assert.Null(f.Cell(7).enemySlot);
         Assert.Empty(f.turns.enemiesInBattle);
         Assert.Empty(Host.Errors);

@@ -120,7 +120,7 @@ public class DialogueTests : GameTest
     void AssertJoined(GameObject animal, int member, string notice, Sprite portrait)
     {
         Assert.True(animal.GetComponent<OverworldPartyMovement>().enabled && animal.GetComponent<NavMeshAgent>().enabled);
-        Assert.Contains(animal, player.GetComponent<OverworldFollowers>().followers);
+        Assert.Single(player.GetComponent<OverworldFollowers>().followers, animal);
         Assert.True(PartyDatabase.instance.members[member].inParty);
         Assert.Equal(notice, PartyNotification.instance.GetComponentInChildren<Text>().text);
         Assert.Same(portrait, PartyNotification.instance.GetComponent<Image>().sprite);
@@ -274,7 +274,7 @@ public class DialogueTests : GameTest
                 Host.Run(0.2f);
                 Assert.Equal(2, talk.currentLine);
             }
-            Host.Run(1.6f);
+            Host.Run(1.6f, 1f / 25); // at 25 frames a second a step (0.48) is over twice the 0.1 arrival radius
         }
 
         AssertControlBack();
@@ -303,7 +303,10 @@ public class DialogueTests : GameTest
         Assert.False(scene.pup.activeSelf);
         Assert.True(scene.dummy.activeSelf && bubble.activeSelf);
         for (int i = 0; i < 3; i++) Click(); // line 8: everyone runs off
-        Host.Run(3f);
+        Host.Run(1.5f);
+        for (int i = 0; i < 4; i++) // turned on their marks, they still run to the escape waypoints
+            Assert.True(Vector3.Distance(scene.waypoint[6 + i].transform.position, scene.animals[i].transform.position) <= 0.1f);
+        Host.Run(1.5f);
         Assert.All(scene.animals, a => Assert.False(a.activeSelf));
         AssertControlBack();
         Assert.Empty(Host.Errors);

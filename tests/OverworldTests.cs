@@ -96,6 +96,14 @@ public class OverworldTests : GameTest
         Assert.Equal(12.5f, rig.transform.eulerAngles.y, 1);
         Assert.Equal(30f, rig.transform.eulerAngles.x, 1);
         Assert.InRange(Vector3.Distance(rig.transform.position, Camera.main.transform.position), 5.8f, 6f);
+
+        // A rig looking up (pitch -10, as a load may leave it) keeps that pitch when the player looks about.
+        rig.transform.rotation = Quaternion.Euler(-10, 0, 0);
+        rig.SetRotation();
+        Host.SetAxis("Mouse X", 0);
+        Host.SetAxis("Mouse Y", 1);
+        Host.Step();
+        Assert.InRange(rig.transform.eulerAngles.x, 350f, 350.5f);
         Assert.Empty(Host.Errors);
     }
 
@@ -116,7 +124,7 @@ public class OverworldTests : GameTest
         Assert.Equal(1, inventory.currentItems[0].itemID);
         Assert.Single(inventory.slotFilled.FindAll(f => f));
         Assert.Equal("Picked Up x1 Strawberry", ActionNotification.instance.GetComponent<Text>().text);
-        Assert.False(berry.enabled);
+        Assert.False(berry.enabled || berry.pickupUI.enabled);
         Assert.False(berry.GetComponentInChildren<MeshRenderer>().enabled);
         Assert.True(berry.parentBush.GetComponent<Animator>().GetBool("Search"));
         Assert.True(far.enabled);
@@ -181,6 +189,13 @@ public class OverworldTests : GameTest
         Host.Run(4f);
         Assert.Equal((0.5f, 0f), (level.volume, badger.volume));
 
+        // In and out again before the badger theme is up: the level music comes back all the same.
+        player.position = new Vector3(20, 0, 0);
+        Host.Run(1.5f);
+        player.position = Vector3.zero;
+        Host.Run(4f);
+        Assert.Equal((0.5f, 0f), (level.volume, badger.volume));
+
         music.BattleStart();
         Host.Run(4f);
         Assert.Equal(0f, level.volume);
@@ -209,6 +224,7 @@ public class OverworldTests : GameTest
 
         Host.LoadScene("Level Three");
         LevelWithExit("");
+        GameObject.Find("Black Screen").GetComponent<FadeScript>().fadeTime = 0.3f; // a step that doesn't divide 1
         WalkOut();
         Assert.Equal("Credits", Scene);
         saved = Slot1();
@@ -386,7 +402,7 @@ public class OverworldTests : GameTest
         Text boxText = World.Add<Text>("Text", box);
         CombatTutorials combat = World.Add<CombatTutorials>("CombatTutorials");
         combat.tutorialBox = box;
-        combat.textTutorials = new[] { "Pick a cell to move to" };
+        combat.textTutorials = new[] { "Pick a cell to move to", "Pick an enemy" };
         TutorialBeep beep = World.Add<AudioSource>("TutorialBeep").gameObject.AddComponent<TutorialBeep>();
         beep.musicManager = music;
         Host.Step();
@@ -421,6 +437,11 @@ public class OverworldTests : GameTest
         Assert.Equal(0f, Time.timeScale);
         Host.Press(KeyCode.Return);
         Host.Step();
+        Assert.Equal((1f, false), (Time.timeScale, boxAnim.GetBool("Open")));
+        combat.OpenBanner();
+        Host.Run(0.5f);
+        Host.Press(KeyCode.Return); // closed before its pause is due: the game runs on
+        Host.Run(1f);
         Assert.Equal((1f, false), (Time.timeScale, boxAnim.GetBool("Open")));
         combat.OpenBanner();
         Assert.False(boxAnim.GetBool("Open"));

@@ -262,6 +262,33 @@ public class TurnTests : GameTest
     }
 
     [Fact]
+    public void J38_EnemyScoresEveryVisibleMemberWhereTheyStandThisTurn()
+    {
+        CombatFixture f = new CombatFixture();
+        EnemyClass enemy = f.Enemy(3);
+        foreach (int cell in new[] { 12, 13 }) f.Marker(cell, "NoFlyObstacle");
+        f.Fight(new[] { 0, 1, 2 }, 0, 2, 4);
+        EnemyMovement move = enemy.GetComponent<EnemyMovement>();
+
+        // Cells 7 and 8 are open: 7 scores 3 + 4 + 3 from the three members, 8 scores 2 + 3 + 4.
+        for (int i = 0; i < 3; i++) f.Hex(3);
+        Host.Run(4f);
+        Assert.Equal(7, move.currentIndex);
+
+        // The members step to 1, 6 and 8: cell 2 now scores 4 + 4 + 3 and cell 3 scores 3 + 3 + 4.
+        for (int i = 0; i < 3; i++)
+        {
+            f.Hex(0);
+            f.ClickCell(new[] { 1, 6, 8 }[f.turns.currentPlayer.GetComponent<PartyMemberClass>().animalID]);
+            Host.Run(1.5f);
+            f.Hex(3);
+        }
+        Host.Run(4f);
+        Assert.Equal(2, move.currentIndex);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void J39_Victory_ShowsTalliesAndEscapeEndsTutorialFight()
     {
         CombatFixture f = new CombatFixture();

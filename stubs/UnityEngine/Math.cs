@@ -197,6 +197,13 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+        /// <summary>The shortest turn from current to target, in -180 to 180 degrees.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : d <= -180f ? d + 360f : d;
+        }
     }
 
     public static class Random
