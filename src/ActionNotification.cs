@@ -33,8 +33,8 @@ public class ActionNotification : MonoBehaviour {
 		notification.enabled = true;
 
 
-		// A new message starts a second coroutine; it resets the shared timer, so the newest
-		// message gets its full fade.
+		// A new message stops the fade still running, so the newest message gets its full fade.
+		StopAllCoroutines();
 		StartCoroutine(FadeText());
 
 	}

@@ -127,19 +127,19 @@ public class BadgerCutscene : MonoBehaviour
 
     IEnumerator TypeText()
     {
-        // The voice mapping here does not match the bubble mapping in Update for lines 6 to 10, so
-        // a voice and a bubble can belong to different animals.
-        if(currentLine == 1 || currentLine == 3 || currentLine == 5 || currentLine == 7)
+        // The voice mapping matches the bubble mapping in Update, so each line's voice belongs to
+        // the animal whose bubble is shown.
+        if(currentLine == 1 || currentLine == 3 || currentLine == 5 || currentLine == 6 || currentLine == 8)
         {
             animalSpeechPoints[1].GetComponentInParent<AnimalAudio>().Speaking(true);
         }
 
-        if (currentLine == 0 || currentLine == 2 || currentLine == 4 || currentLine == 6 || currentLine == 8)
+        if (currentLine == 0 || currentLine == 2 || currentLine == 4 || currentLine == 7 || currentLine == 9)
         {
             animalSpeechPoints[0].GetComponentInParent<AnimalAudio>().Speaking(true);
         }
 
-        if (currentLine == 9)
+        if (currentLine == 10)
         {
             animalSpeechPoints[2].GetComponentInParent<AnimalAudio>().Speaking(true);
         }

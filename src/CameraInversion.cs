@@ -48,8 +48,7 @@ public class CameraInversion : MonoBehaviour
 
 
     /// <summary>
-    /// Only the horizontal flag follows the toggle; a vertical instance never updates
-    /// verticalInverted after Start.
+    /// Each instance's flag follows the toggle for its own axis.
     /// </summary>
     public void OnValueChanged()
     {
@@ -63,6 +62,10 @@ public class CameraInversion : MonoBehaviour
             {
                 horizontalInverted = false;
             }
+        }
+        else
+        {
+            verticalInverted = cameraToggle.isOn;
         }
     }
 }

@@ -64,6 +64,7 @@ public class DeleteFileMode : MonoBehaviour
     public void OtherMode()
     {
         GetComponentInParent<PreviewSaveFiles>().PreloadSaveFiles();
+        baseDeleteMode = false;
         
         for (int i = 0; i < 3; i++)
         {

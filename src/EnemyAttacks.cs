@@ -153,13 +153,13 @@ public class EnemyAttacks : MonoBehaviour
         int riposteDamage = 0;
 
         
-        if(_partyMember.GetComponent<BaseAbility>().abilityName == "Quill Shield")
+        if(_partyMember.GetComponent<BaseAbility>().abilityName == "Quill Shield" && _partyMember.GetComponent<HedgehogAbility>().abilityActive == true)
         {
             if(_partyMember.GetComponent<HedgehogAbility>().abilityActive == true)
             {
                 print("spike");
-                // An active Quill Shield deals the enemy's defence plus 3 and is consumed; a
-                // member with that ability name but the shield inactive deals 0.
+                // An active Quill Shield deals the enemy's defence plus 3 and is consumed; with
+                // the shield inactive the member counters as any other.
                 riposteDamage = GetComponent<EnemyClass>().defence + 3;
                 _partyMember.GetComponent<HedgehogAbility>().abilityActive = false;
                 _partyMember.GetComponent<StatusEffects>().RemoveEffect("Quill Shield: +2 Counter damage");

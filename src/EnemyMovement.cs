@@ -209,6 +209,11 @@ public class EnemyMovement : MonoBehaviour
 			foundDestination = false;
 			movingTo = false;
 			anim.SetBool("isMoving", false);
+			foreach (GameObject visual in tempValues) // Destroy debugging text
+			{
+				Destroy(visual);
+			}
+			tempValues.Clear();
 			GetComponent<EnemyAttacks>().WaitForAttack();
 			return;
 		}

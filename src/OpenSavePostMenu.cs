@@ -63,6 +63,7 @@ public class OpenSavePostMenu : MonoBehaviour
  
     void HealAllPartyMembers() 
     {
+        collectedPartyMembers.Clear();
         foreach (Partymember item in PartyDatabase.instance.members)
         {
             if (item.inParty)

@@ -66,6 +66,7 @@ public class OwlAbility : BaseAbility
         {
             Destroy(border);
         }
+        borders.Clear();
     }
 
     IEnumerator PlayAnimation()

@@ -39,8 +39,8 @@ public class PartyNotification : MonoBehaviour
         basePortrait.sprite = portrait;
         notification.text = animalName + " joined the party!";
         
-        // Each call starts its own hide timer, so a second notice shown within four seconds can be
-        // hidden early by the first call's timer.
+        // A new notice stops the earlier hide timer, so it stays up its full four seconds.
+        StopAllCoroutines();
         StartCoroutine(DelayedHide());
     }
 
@@ -50,6 +50,7 @@ public class PartyNotification : MonoBehaviour
         basePortrait.sprite = portrait;
         notification.text = customNote;
         
+        StopAllCoroutines();
         StartCoroutine(DelayedHide());
     }
 

@@ -306,7 +306,7 @@ public class PlayerMovement : MonoBehaviour
             anim.SetBool("isMoving", false);
             
             // Keeps only the grid's yaw on the model so it stands upright after walking.
-            animalModel.transform.rotation = new Quaternion(0f, TurnManager.instance.currentGridManager.transform.rotation.y, 0f, animalModel.transform.rotation.w);
+            animalModel.transform.rotation = new Quaternion(0f, TurnManager.instance.currentGridManager.transform.rotation.y, 0f, TurnManager.instance.currentGridManager.transform.rotation.w);
 
             foreach (SingleCell availableCells in TurnManager.instance.currentGridManager.cellArray)
             {

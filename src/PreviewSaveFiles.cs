@@ -33,7 +33,7 @@ public class PreviewSaveFiles : MonoBehaviour {
             {
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new SaveManager.SaveDataBinder();
-                FileStream file = File.Open(SaveManager.instance.saveSlotDirectory + n.ToString() + ".fox", FileMode.Open);
+                using FileStream file = File.Open(SaveManager.instance.saveSlotDirectory + n.ToString() + ".fox", FileMode.Open);
                 PlayerData data = (PlayerData)bf.Deserialize(file);
 
                 slots[i].transform.GetChild(0).GetComponent<Text>().text = data.checkPointName;

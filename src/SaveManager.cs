@@ -575,7 +575,7 @@ public class SaveManager : MonoBehaviour {
 		BinaryFormatter bf = new BinaryFormatter();
 		bf.Binder = new SaveDataBinder();
 		// FileMode.Open throws if the slot file does not exist.
-		FileStream file = File.Open(saveSlotDirectory + fileExtension, FileMode.Open);
+		using FileStream file = File.Open(saveSlotDirectory + fileExtension, FileMode.Open);
 		PlayerData data = (PlayerData)bf.Deserialize(file);
 
 		SceneManager.LoadScene(data.loadedLevelName);
