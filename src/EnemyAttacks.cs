@@ -155,16 +155,12 @@ public class EnemyAttacks : MonoBehaviour
         
         if(_partyMember.GetComponent<BaseAbility>().abilityName == "Quill Shield" && _partyMember.GetComponent<HedgehogAbility>().abilityActive == true)
         {
-            if(_partyMember.GetComponent<HedgehogAbility>().abilityActive == true)
-            {
-                print("spike");
-                // An active Quill Shield deals the enemy's defence plus 3 and is consumed; with
-                // the shield inactive the member counters as any other.
-                riposteDamage = GetComponent<EnemyClass>().defence + 3;
-                _partyMember.GetComponent<HedgehogAbility>().abilityActive = false;
-                _partyMember.GetComponent<StatusEffects>().RemoveEffect("Quill Shield: +2 Counter damage");
-            }
-
+            print("spike");
+            // An active Quill Shield deals the enemy's defence plus 3 and is consumed; with
+            // the shield inactive the member counters as any other.
+            riposteDamage = GetComponent<EnemyClass>().defence + 3;
+            _partyMember.GetComponent<HedgehogAbility>().abilityActive = false;
+            _partyMember.GetComponent<StatusEffects>().RemoveEffect("Quill Shield: +2 Counter damage");
         }
         else
         {
