@@ -128,7 +128,6 @@ public class EnemyAttacks : MonoBehaviour
         else
         {          
             StartCoroutine(Riposte(partyMember));
-            PlayAttackSound();
         }
     }
 
