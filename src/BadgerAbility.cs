@@ -27,9 +27,14 @@ public class BadgerAbility : BaseAbility
                 }
 
                 // Clears the previous fortified cell and its sett model before claiming the new
-                // one.
+                // one; a member still standing on the old sett loses its +1 with it.
                 if (fortifiedCell != null)
                 {
+                    if (fortifiedCell != cell && fortifiedCell.partySlot != null)
+                    {
+                        fortifiedCell.partySlot.GetComponent<PartyMemberClass>().defence -= 1;
+                        fortifiedCell.partySlot.GetComponent<StatusEffects>().RemoveEffect("Badger sett: +1 Defence");
+                    }
                     fortifiedCell.isFortified = false;
                     Destroy(currentSett);
 

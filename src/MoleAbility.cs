@@ -102,7 +102,6 @@ public class MoleAbility : BaseAbility
                 }
             }
 
-            // The mole's own currentIndex is not updated in this method.
             storedCell.partySlot = TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>();
 
         }
@@ -126,6 +125,8 @@ public class MoleAbility : BaseAbility
             }
         }
 
+        // The loops above still read the mole's old index, so its new one is set only here.
+        this.GetComponent<PlayerMovement>().currentIndex = storedCell.cellIndex;
         TurnManager.instance.currentPlayer.transform.position = storedCell.transform.position;
         this.GetComponent<PlayerMovement>().positionHighlighter.transform.position = TurnManager.instance.currentGridManager.cellArray[storedCell.cellIndex].transform.position;
         MouseInput.instance.currentPlayerHighlighter.SetActive(false);

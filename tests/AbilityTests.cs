@@ -101,12 +101,13 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void J33_BadgerSett_FortifiesItsCell()
+    public void J33_BadgerSett_FortifiesItsCellAndANewSettTakesTheOldOnesBonus()
     {
         Scene(19);
         Prefab<BadgerAbility>(3).settPrefab = Host.Prefab("Sett");
-        f.Fight(new[] { 3 }, 2);
+        f.Fight(new[] { 3, 0 }, 2, 3);
         GameObject badger = f.Member(3);
+        PartyMemberClass fox = f.Member(0).GetComponent<PartyMemberClass>();
 
         f.Hex(2);
         Assert.True(f.Cell(2).isFortified);
@@ -115,6 +116,25 @@ public class AbilityTests : GameTest
         Host.Run(2.1f);
         Assert.Equal(f.Cell(2).transform.position + new Vector3(0, 0.5f, 0), GameObject.Find("Sett(Clone)").transform.position);
         Assert.Equal(2, f.turns.currentTakingTurn);
+
+        // The badger walks off its sett and the fox onto it; a sett on the badger's new cell takes the fox's +1 back.
+        f.Hex(3);
+        NextTurn();
+        f.Hex(0);
+        f.ClickCell(1);
+        Host.Run(1.5f);
+        Assert.Equal(2, badger.GetComponent<PartyMemberClass>().defence);
+        f.Hex(3);
+        NextTurn();
+        f.Hex(0);
+        f.ClickCell(2);
+        Host.Run(1.5f);
+        Assert.Equal(3, fox.defence);
+        f.Hex(3);
+        NextTurn();
+        f.Hex(2);
+        Assert.Equal((3, 2), (badger.GetComponent<PartyMemberClass>().defence, fox.defence));
+        Assert.Empty(Effects(fox.gameObject));
         Assert.Empty(Host.Errors);
     }
 
