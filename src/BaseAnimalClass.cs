@@ -73,14 +73,14 @@ public class BaseAnimalClass : MonoBehaviour
 
         // The pop-up spawns 2 units along z and takes the grid's rotation so it lines up with the
         // board.
-        GameObject popupClone = Instantiate(popupPrefab, new Vector3(transform.position.x, transform.position.y, transform.position.z + 2), TurnManager.instance.currentGridManager.transform.rotation) as GameObject;
+        GameObject popupClone = Instantiate(popupPrefab, new Vector3(transform.position.x, transform.position.y, transform.position.z + 2), TurnManager.instance.currentGridManager.transform.rotation);
         TextMesh popupText = popupClone.GetComponent<TextMesh>();
         popupText.text = "-" + damageDealt;
 
         //Spawns a particle on them, capping at 10 so kaiju dont kill particle systems
         Vector3 pos = new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y + 1, this.gameObject.transform.position.z);
 
-        GameObject newAttackParticle = Instantiate(MouseInput.instance.attackParticle, pos, Quaternion.identity) as GameObject;
+        GameObject newAttackParticle = Instantiate(MouseInput.instance.attackParticle, pos, Quaternion.identity);
         newAttackParticle.transform.eulerAngles = new Vector3(-90, 0, 0);
         float rateOverTime = 0;
         // Emission grows with damage: 1-2 gives 2.5, 3-4 gives 5, 5-7 gives 7.5, 8 and up gives

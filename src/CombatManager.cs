@@ -141,14 +141,14 @@ public class CombatManager : MonoBehaviour
         for (int i = 0; i < numberOfPartyMembers; i++)
         {
             spawnedPartyMembers.Add(Instantiate(partyMemberObjects[i], startingPoints[i].transform.position,
-                Quaternion.identity) as GameObject);
+                Quaternion.identity));
             spawnedPartyMembers[i].GetComponent<PlayerMovement>().animalModel.transform.rotation = currentGridGenerator.transform.rotation;
         }
 
         //assign the first party member in the turn order to the "current player"
         player = spawnedPartyMembers[0];
         MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.partyHighlighter,
-            player.transform.position, Quaternion.identity) as GameObject;
+            player.transform.position, Quaternion.identity);
 
         //set the camera input to the first player
         GameObject.FindGameObjectWithTag("MainCamera").GetComponentInParent<CameraMovement>().target = cameraPoint;
@@ -183,7 +183,7 @@ public class CombatManager : MonoBehaviour
             // tempBorders is built in the same order as startingPositions, so border i marks start
             // cell i.
             GameObject clone = Instantiate(walkRangeBorder, ob.transform.position,
-                currentGridGenerator.transform.rotation) as GameObject;
+                currentGridGenerator.transform.rotation);
             tempBorders.Add(clone);
         }
         waitingForPlayerInput = true;
@@ -302,7 +302,7 @@ public class CombatManager : MonoBehaviour
             tManager.combatManager = this;
 
             // Keeps a copy of the camera point at its position when the fight starts.
-            staticPoint = Instantiate(cameraPoint, cameraPoint.transform.position, Quaternion.identity) as GameObject;
+            staticPoint = Instantiate(cameraPoint, cameraPoint.transform.position, Quaternion.identity);
 
             tManager.InvokeTurnManager();
 
@@ -314,7 +314,7 @@ public class CombatManager : MonoBehaviour
             spawnedPartyMembers.Remove(spawnedPartyMembers[0]);
             player = spawnedPartyMembers[0];
             MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.partyHighlighter,
-            player.transform.position, Quaternion.identity) as GameObject;
+            player.transform.position, Quaternion.identity);
 
             waitingForPlayerInput = true;
         }

@@ -208,7 +208,7 @@ public class CurrentInventory : MonoBehaviour
         {
             // The elderberry heals once now; Heal is expected to be called again on later turns
             // until turnsToHeal reaches 0.
-            Elderberry elder = TurnManager.instance.currentPlayer.AddComponent<Elderberry>() as Elderberry;
+            Elderberry elder = TurnManager.instance.currentPlayer.AddComponent<Elderberry>();
             elder.Heal();
         }
         //fizz berry

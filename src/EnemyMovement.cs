@@ -188,7 +188,7 @@ public class EnemyMovement : MonoBehaviour
 			if (showMovementValues) // If showing debugging text
 			{
 				GameObject text = Instantiate(valueLabel, new Vector3(cell.transform.position.x - 0.5f, // Show the movement value via text
-					cell.transform.position.y, cell.transform.position.z + 1), valueLabel.transform.rotation) as GameObject;
+					cell.transform.position.y, cell.transform.position.z + 1), valueLabel.transform.rotation);
 				tempValues.Add(text);
 				TextMesh theText = text.GetComponent<TextMesh>();
 				theText.text = cell.aiMovementValue.ToString();

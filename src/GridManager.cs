@@ -137,7 +137,7 @@ public class GridManager : MonoBehaviour {
         position.y = this.transform.position.y;
         position.z = z * (2.5500002f) + this.transform.position.z;
 
-        GameObject cell = Instantiate(cellPrefab, position, cellPrefab.transform.rotation) as GameObject;
+        GameObject cell = Instantiate(cellPrefab, position, cellPrefab.transform.rotation);
         SingleCell cellClass = cell.GetComponent<SingleCell>();
         cellClass.cellIndex = index;
         cell.transform.parent = gridParent.transform;
@@ -215,7 +215,7 @@ public class GridManager : MonoBehaviour {
             cellClass.cellcubeCoordinates = new Vector3(x, -Mathf.Abs(x) - z, z);
         }
 
-        GameObject b = Instantiate(cellBorder, cell.transform.position, cellBorder.transform.rotation) as GameObject;
+        GameObject b = Instantiate(cellBorder, cell.transform.position, cellBorder.transform.rotation);
         b.transform.parent = cell.transform;
 
     }

@@ -67,7 +67,7 @@ public class HawkAbility : BaseAbility
         if ((_checking.cellcubeCoordinates == (currentCell.cellcubeCoordinates + coords)) && (_checking != null) && !_checking.hasObstacle && _checking.enemySlot == null && _checking.partySlot == null)
         {
             cellsInRange.Add(_checking);
-            borders.Add(Instantiate(this.GetComponent<PlayerMovement>().walkBorder, _checking.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject);
+            borders.Add(Instantiate(this.GetComponent<PlayerMovement>().walkBorder, _checking.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
         }
     }
     public override void DelayedAbilityEffect(SingleCell cCell)

@@ -35,7 +35,7 @@ public class MoleAbility : BaseAbility
                         // cell at distance 0.
                         if(cell.partySlot != this.GetComponent<PlayerMovement>())
                         {
-                            borders.Add(Instantiate(MouseInput.instance.abilityHighlighter, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject);
+                            borders.Add(Instantiate(MouseInput.instance.abilityHighlighter, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
                             cellsInRange.Add(cell);
                         }
                         

@@ -24,7 +24,7 @@ public class OwlAbility : BaseAbility
                 {
                     if(member.GetComponent<FocusCounter>().currentFocus < member.focus)
                     {
-                        borders.Add(Instantiate(MouseInput.instance.abilityHighlighter, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject);
+                        borders.Add(Instantiate(MouseInput.instance.abilityHighlighter, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
                         // Target waiting starts only if at least one member is missing focus;
                         // otherwise nothing is highlighted and no target is awaited.
                         MouseInput.instance.waitingforAbility = true;

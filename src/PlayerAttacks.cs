@@ -47,7 +47,7 @@ public class PlayerAttacks : MonoBehaviour
                 {
                     cellsInAttackRange.Add(cell);
 
-                    GameObject temp = Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject;
+                    GameObject temp = Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
                     tempBorders.Add(temp);
 
                     waitingForAttackInput = true;
@@ -67,7 +67,7 @@ public class PlayerAttacks : MonoBehaviour
                 {
                     cellsInAttackRange.Add(cell);
 
-                    GameObject temp = Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject;
+                    GameObject temp = Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
                     tempBorders.Add(temp);
 
                     waitingForAttackInput = true;

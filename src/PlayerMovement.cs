@@ -67,7 +67,7 @@ public class PlayerMovement : MonoBehaviour
         for (int i = 0; i < TurnManager.instance.currentGridManager.cellArray.Count; i++)
         {
             if (TurnManager.instance.currentGridManager.cellArray[i].cellIndex == this.currentIndex) {
-                MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab, TurnManager.instance.currentGridManager.cellArray[i].transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject;
+                MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab, TurnManager.instance.currentGridManager.cellArray[i].transform.position, TurnManager.instance.currentGridManager.transform.rotation);
                 break; }
         }
 
@@ -139,9 +139,9 @@ public class PlayerMovement : MonoBehaviour
             if (!blackCell.hasObstacle) { 
 
                 if (blackCell.isFlankPosition) {
-                    flankBorders.Add(Instantiate(MouseInput.instance.flankPrefab, blackCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject);
+                    flankBorders.Add(Instantiate(MouseInput.instance.flankPrefab, blackCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
                 } else {
-                GameObject walkBorderInstantiated = Instantiate(walkBorder, blackCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject;
+                GameObject walkBorderInstantiated = Instantiate(walkBorder, blackCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
                 walkBorderInstantiated.transform.parent = blackCell.transform;
                 tempWalkRangeBorders.Add(walkBorderInstantiated);
                 
@@ -312,7 +312,7 @@ public class PlayerMovement : MonoBehaviour
             {
                 if (availableCells.cellIndex == this.currentIndex)
                 {
-                    MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab, availableCells.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject;
+                    MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab, availableCells.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
                 }
             }
             GameObject.FindGameObjectWithTag("PartyMenu").transform.GetChild(2).transform.GetChild(2).GetComponent<CombatBackButton>().CooldownCheck(GetComponent<PartyMemberClass>());

@@ -36,7 +36,7 @@ public class SnakeAbility : BaseAbility
                     // gets no border and can't be clicked.
                     if (cell.enemySlot != null)
                     {
-                        borders.Add(Instantiate(GetComponent<PlayerAttacks>().attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation) as GameObject);
+                        borders.Add(Instantiate(GetComponent<PlayerAttacks>().attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
                         cellsInRange.Add(cell);
                     }
                 }
@@ -99,7 +99,7 @@ public class SnakeAbility : BaseAbility
 
         yield return new WaitForSeconds(0.5f);
 
-        GameObject spitClone = Instantiate(spitProjectile, mouth.position, Quaternion.identity) as GameObject;
+        GameObject spitClone = Instantiate(spitProjectile, mouth.position, Quaternion.identity);
         spitClone.GetComponent<SnakeProjectile>().targetAnimal = targetAnimal;
 
         yield return new WaitForSeconds(1f);

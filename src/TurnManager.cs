@@ -184,7 +184,7 @@ public class TurnManager : MonoBehaviour
         PartyManager.instance.allAnimals[animalID].memberCurrentHealth = PartyManager.instance.allAnimals[animalID].memberHealth;
 
         GameObject revived = Instantiate(PartyDatabase.instance.members[animalID].combatPrefab,
-            combatManager.startingPoints[0].transform.position, Quaternion.identity) as GameObject;
+            combatManager.startingPoints[0].transform.position, Quaternion.identity);
         revived.GetComponent<PlayerMovement>().animalModel.transform.rotation = currentGridManager.transform.rotation;
 
         hasRessed = true;
@@ -227,7 +227,7 @@ public class TurnManager : MonoBehaviour
         // The walk to the start cell destroyed the current member's highlighter.
         MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab,
             currentGridManager.cellArray[currentPlayer.GetComponent<PlayerMovement>().currentIndex].transform.position,
-            currentGridManager.transform.rotation) as GameObject;
+            currentGridManager.transform.rotation);
     }
 
     void StartTurn()
