@@ -133,9 +133,9 @@ public class GridManager : MonoBehaviour {
         Vector3 position;
         // Integer z / 2 shifts odd rows by half a cell. At z = 3 the offset is 1.5 - 1 = 0.5, and
         // at z = 2 it is 0.
-        position.x = (x + z * 0.5f - z / 2) * (2.9444864f) + this.transform.position.x;
+        position.x = (x + z * 0.5f - z / 2) * (HexData.innerRadius * 2f) + this.transform.position.x;
         position.y = this.transform.position.y;
-        position.z = z * (2.5500002f) + this.transform.position.z;
+        position.z = z * (HexData.outerRadius * 1.5f) + this.transform.position.z;
 
         GameObject cell = Instantiate(cellPrefab, position, cellPrefab.transform.rotation);
         SingleCell cellClass = cell.GetComponent<SingleCell>();

@@ -74,7 +74,7 @@ public class CombatFixture
     }
 
     /// <summary>Where GridManager puts cell i (row-major, odd rows half a cell right), for placing things on it.</summary>
-    public static Vector3 CellPos(int i) => new Vector3((i % Width + i / Width * 0.5f - i / Width / 2) * 2.9444864f, 0, i / Width * 2.5500002f);
+    public static Vector3 CellPos(int i) => new Vector3((i % Width + i / Width * 0.5f - i / Width / 2) * (HexData.innerRadius * 2f), 0, i / Width * (HexData.outerRadius * 1.5f));
 
     public SingleCell Cell(int i) => grid.cellArray[i];
 
