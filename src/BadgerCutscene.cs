@@ -99,8 +99,8 @@ public class BadgerCutscene : MonoBehaviour
                 // This runs every frame while the bubble is shown, so the panel follows the
                 // speaker as the camera moves.
                 speechPanel.GetComponentInChildren<Image>().sprite = Resources.Load("SpeechBubbles/Badger", typeof(Sprite)) as Sprite;
-                Vector3 anim1Pos = Camera.main.WorldToScreenPoint(animalSpeechPoints[1].position);
-                speechPanel.transform.position = anim1Pos;
+                Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint(animalSpeechPoints[1].position);
+                speechPanel.transform.position = worldToScreenPoint;
             }
             if(currentLine == 0 || currentLine == 2 || currentLine == 4 || currentLine == 7 || currentLine == 9)
             {
@@ -112,14 +112,14 @@ public class BadgerCutscene : MonoBehaviour
                     playAnim = true;
                 }
                 speechPanel.GetComponentInChildren<Image>().sprite = Resources.Load("SpeechBubbles/Fox", typeof(Sprite)) as Sprite;
-                Vector3 anim1Pos = Camera.main.WorldToScreenPoint(animalSpeechPoints[0].position);
-                speechPanel.transform.position = anim1Pos;
+                Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint(animalSpeechPoints[0].position);
+                speechPanel.transform.position = worldToScreenPoint;
             }
             if(currentLine == 10)
             {
                 speechPanel.GetComponentInChildren<Image>().sprite = Resources.Load("SpeechBubbles/GreyWolf", typeof(Sprite)) as Sprite;
-                Vector3 anim1Pos = Camera.main.WorldToScreenPoint(animalSpeechPoints[2].position);
-                speechPanel.transform.position = anim1Pos;
+                Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint(animalSpeechPoints[2].position);
+                speechPanel.transform.position = worldToScreenPoint;
             }
 
         }

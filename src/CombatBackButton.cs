@@ -91,9 +91,9 @@ public class CombatBackButton : MonoBehaviour
     }
     void BackFromAttack(PartyMemberClass p)
     {
-        PlayerAttacks f = p.GetComponent<PlayerAttacks>();
-        f.waitingForAttackInput = false;
-        f.ClearTempBorders();
+        PlayerAttacks attacks = p.GetComponent<PlayerAttacks>();
+        attacks.waitingForAttackInput = false;
+        attacks.ClearTempBorders();
         GameObject.FindGameObjectWithTag("PartyMenu").transform.GetChild(0).GetComponent<HexCombatMenu>().backHex.SetActive(false);
         GameObject.FindGameObjectWithTag("PartyMenu").transform.GetChild(0).gameObject.SetActive(true);
 

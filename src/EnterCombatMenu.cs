@@ -101,9 +101,9 @@ public class EnterCombatMenu : MonoBehaviour
         {
             closestSlot.GetComponent<PartySelectionSlot>().holdingIcon = true;
             heldIcon.position = closestSlot.position;
-            Transform slotToRemove = closestSlot.GetComponent<PartySelectionSlot>().iconHeld;
+            Transform displacedIcon = closestSlot.GetComponent<PartySelectionSlot>().iconHeld;
             closestSlot.GetComponent<PartySelectionSlot>().iconHeld = heldIcon.transform;
-            slotToRemove.GetComponent<DragIcon>().DropIcon();
+            displacedIcon.GetComponent<DragIcon>().DropIcon();
         }
 
         else

@@ -21,7 +21,7 @@ public class FirstCombatCutscene : MonoBehaviour
     private Text panelText;
     bool moving;
     bool canContinueDialogue;
-    bool movingWolf;
+    bool wolfArrived;
     public Transform movePoint;
     public Transform enemyWolfMovePoint;
     Animator anim;
@@ -140,14 +140,14 @@ public class FirstCombatCutscene : MonoBehaviour
             if (currentLine == 0 || currentLine == 2 || currentLine == 4)
             {
                 speechPanel.GetComponentInChildren<Image>().sprite = Resources.Load("SpeechBubbles/Fox", typeof(Sprite)) as Sprite;
-                Vector3 anim1Pos = Camera.main.WorldToScreenPoint(animalSpeechPoints[0].position);
-                speechPanel.transform.position = anim1Pos;
+                Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint(animalSpeechPoints[0].position);
+                speechPanel.transform.position = worldToScreenPoint;
             }
             if(currentLine == 1)
             {
                 speechPanel.GetComponentInChildren<Image>().sprite = Resources.Load("SpeechBubbles/GreyWolf", typeof(Sprite)) as Sprite;
-                Vector3 anim1Pos = Camera.main.WorldToScreenPoint(animalSpeechPoints[1].position);
-                speechPanel.transform.position = anim1Pos;
+                Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint(animalSpeechPoints[1].position);
+                speechPanel.transform.position = worldToScreenPoint;
 
                 // moving is never reset, so once line 1 is reached the player keeps walking toward
                 // movePoint every frame, even after the dialogue ends.
@@ -160,12 +160,12 @@ public class FirstCombatCutscene : MonoBehaviour
             if(currentLine == 3 || currentLine == 5)
             {
                 speechPanel.GetComponentInChildren<Image>().sprite = Resources.Load("SpeechBubbles/BrownWolf", typeof(Sprite)) as Sprite;
-                Vector3 anim1Pos = Camera.main.WorldToScreenPoint(animalSpeechPoints[2].position);
-                speechPanel.transform.position = anim1Pos;
+                Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint(animalSpeechPoints[2].position);
+                speechPanel.transform.position = worldToScreenPoint;
 
-                // movingWolf only becomes true on arrival, so MoveTheWolf runs each frame while
-                // line 5 is shown. The wolf stops wherever it is if the line is advanced first.
-                if(currentLine == 5 && !movingWolf)
+                // MoveTheWolf runs each frame while line 5 is shown, until the wolf has arrived.
+                // The wolf stops wherever it is if the line is advanced first.
+                if(currentLine == 5 && !wolfArrived)
                 {
                     MoveTheWolf();
                 }
@@ -203,7 +203,7 @@ public class FirstCombatCutscene : MonoBehaviour
         }
         else
         {
-            movingWolf = true;
+            wolfArrived = true;
             wolfAnim.SetBool("isMoving", false);
             // The fixed angle on the next line overrides this LookAt.
             enemyWolf.transform.GetChild(0).transform.LookAt(player.transform.position);

@@ -46,14 +46,14 @@ public class GridManager : MonoBehaviour {
 
     void BuildGrid()
     {
-        int extraIndex = 0;
+        int cellIndex = 0;
         for (int z = 0; z < gridHeight; z++)
         {
             for (int x = 0; x < gridWidth; x++)
             {
                 // Indices are row-major, so index = z * gridWidth + x. With a width of 10, cell
                 // (3, 2) gets 23.
-                CreateCell(x, z, extraIndex++);
+                CreateCell(x, z, cellIndex++);
             }
         }
 
@@ -215,8 +215,8 @@ public class GridManager : MonoBehaviour {
             cellClass.cellcubeCoordinates = new Vector3(x, -Mathf.Abs(x) - z, z);
         }
 
-        GameObject b = Instantiate(cellBorder, cell.transform.position, cellBorder.transform.rotation);
-        b.transform.parent = cell.transform;
+        GameObject border = Instantiate(cellBorder, cell.transform.position, cellBorder.transform.rotation);
+        border.transform.parent = cell.transform;
 
     }
 

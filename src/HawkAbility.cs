@@ -161,9 +161,9 @@ public class HawkAbility : BaseAbility
     private void Moving()
     {
         // Moves at 7 units per second until it reaches the destination.
-        Vector3 currentLocation = destination - this.transform.position;
+        Vector3 toDestination = destination - this.transform.position;
 
-        if (currentLocation.magnitude > 0.1f)
+        if (toDestination.magnitude > 0.1f)
         {
             transform.position = Vector3.MoveTowards(transform.position, destination, Time.deltaTime * 7);
         }

@@ -86,8 +86,8 @@ public class IntroDialogue : MonoBehaviour {
 
 	void Update(){
 			if (speechBubbleFollowing) {
-				Vector3 anim1Pos = Camera.main.WorldToScreenPoint (animalSpeechPoints [0].position);
-				speechPanel.transform.position = anim1Pos;
+				Vector3 worldToScreenPoint = Camera.main.WorldToScreenPoint (animalSpeechPoints [0].position);
+				speechPanel.transform.position = worldToScreenPoint;
 
 				// Clicks are ignored while the pause menu is up, so the dialogue does not advance
 				// behind it.

@@ -68,7 +68,7 @@ public class MushroomEffect : MonoBehaviour
 
         // effectText ends up as, for example, "Ate mushroom: Speed +1, Attack -1".
         _p.GetComponent<StatusEffects>().AddEffect(effectText);
-        _p.GetComponent<PlayerMovement>().StopAttackAnim();
+        _p.GetComponent<PlayerMovement>().PlayAttackAnim();
     }
 
     /// <summary>

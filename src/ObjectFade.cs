@@ -43,20 +43,19 @@ public class ObjectFade : MonoBehaviour
 
         for (int i = 0; i < hiddenObjects.Count; i++)
         {
-            bool shouldBeVisible = false;
+            bool stillHit = false;
 
             //go through all objects in list, if not contained, make them visible and remove from list
             for (int j = 0; j < hitAll.Length; j++)
             {
                 if (hitAll[j].transform == hiddenObjects[i])
                 {
-                    // Despite the name, true means the object is still blocking and stays hidden.
-                    shouldBeVisible = true;
+                    stillHit = true;
                     break;
                 }
             }
 // if no longer hit by the ray, make visible again
-            if (!shouldBeVisible)
+            if (!stillHit)
             {
                 Transform t = hiddenObjects[i];
                 MeshRenderer r = t.GetComponent<MeshRenderer>();

@@ -131,18 +131,18 @@ public class PlayerMovement : MonoBehaviour
         // not offered as a destination.
         frontierCells.Remove(frontierCells[0]);
 
-        foreach (SingleCell blackCell in frontierCells) {
-            cellsInRange.Add(blackCell);
+        foreach (SingleCell rangeCell in frontierCells) {
+            cellsInRange.Add(rangeCell);
 
             // Flying members can end on obstacle cells, which are kept in range but get no border
             // drawn.
-            if (!blackCell.hasObstacle) { 
+            if (!rangeCell.hasObstacle) { 
 
-                if (blackCell.isFlankPosition) {
-                    flankBorders.Add(Instantiate(MouseInput.instance.flankPrefab, blackCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
+                if (rangeCell.isFlankPosition) {
+                    flankBorders.Add(Instantiate(MouseInput.instance.flankPrefab, rangeCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
                 } else {
-                GameObject walkBorderInstantiated = Instantiate(walkBorder, blackCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
-                walkBorderInstantiated.transform.parent = blackCell.transform;
+                GameObject walkBorderInstantiated = Instantiate(walkBorder, rangeCell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
+                walkBorderInstantiated.transform.parent = rangeCell.transform;
                 tempWalkRangeBorders.Add(walkBorderInstantiated);
                 
                 }
@@ -194,8 +194,8 @@ public class PlayerMovement : MonoBehaviour
         MouseInput.instance.canSwitch = false;
         
 
-        foreach (GameObject walkBorder in tempWalkRangeBorders) {
-            Destroy(walkBorder);
+        foreach (GameObject border in tempWalkRangeBorders) {
+            Destroy(border);
         }
 
         foreach (GameObject flankBorder in flankBorders) {
@@ -249,7 +249,7 @@ public class PlayerMovement : MonoBehaviour
         }
     }
 
-    public void StopAttackAnim() => StartCoroutine(AttackAnim());
+    public void PlayAttackAnim() => StartCoroutine(AttackAnim());
     
     IEnumerator AttackAnim() {
         GetComponentInChildren<Animator>().SetBool("isAttacking", true);
@@ -308,11 +308,11 @@ public class PlayerMovement : MonoBehaviour
             // Keeps only the grid's yaw on the model so it stands upright after walking.
             animalModel.transform.rotation = new Quaternion(0f, TurnManager.instance.currentGridManager.transform.rotation.y, 0f, TurnManager.instance.currentGridManager.transform.rotation.w);
 
-            foreach (SingleCell availableCells in TurnManager.instance.currentGridManager.cellArray)
+            foreach (SingleCell cell in TurnManager.instance.currentGridManager.cellArray)
             {
-                if (availableCells.cellIndex == this.currentIndex)
+                if (cell.cellIndex == this.currentIndex)
                 {
-                    MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab, availableCells.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
+                    MouseInput.instance.currentPlayerHighlighter = Instantiate(MouseInput.instance.playerHighlightPrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
                 }
             }
             GameObject.FindGameObjectWithTag("PartyMenu").transform.GetChild(2).transform.GetChild(2).GetComponent<CombatBackButton>().CooldownCheck(GetComponent<PartyMemberClass>());
@@ -365,13 +365,13 @@ public class PlayerMovement : MonoBehaviour
     /// </summary>
     public void StartThisTurn() {
 
-        foreach (PartyMemberClass currentPlayer in TurnManager.instance.partyMembersInBattle) {
-            PlayerMovement playerMov = currentPlayer.GetComponent<PlayerMovement>();
+        foreach (PartyMemberClass member in TurnManager.instance.partyMembersInBattle) {
+            PlayerMovement playerMov = member.GetComponent<PlayerMovement>();
             playerMov.frontierCells.Clear();
             playerMov.cellsInRange.Clear();
             
-            foreach (GameObject walkBorders in playerMov.tempWalkRangeBorders) {
-                Destroy(walkBorders);
+            foreach (GameObject border in playerMov.tempWalkRangeBorders) {
+                Destroy(border);
             }
             
             playerMov.tempWalkRangeBorders.Clear();
@@ -395,8 +395,8 @@ public class PlayerMovement : MonoBehaviour
         MakeAllNotVisited();
         cellsInRange.Clear();
 
-        foreach (GameObject walkBorder in tempWalkRangeBorders) {
-            Destroy(walkBorder);
+        foreach (GameObject border in tempWalkRangeBorders) {
+            Destroy(border);
         }
 
         foreach (GameObject flankBorder in flankBorders) {
@@ -419,9 +419,9 @@ public class PlayerMovement : MonoBehaviour
                     
                     specialButton.ActivateButton(2);
                     
-                    foreach (SingleCell cells in TurnManager.instance.currentGridManager.cellArray) {
-                        if (cells.cellIndex != TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().currentIndex && cells.isTunnel) {
-                            if (cells.partySlot == null && cells.enemySlot == null) {
+                    foreach (SingleCell otherCell in TurnManager.instance.currentGridManager.cellArray) {
+                        if (otherCell.cellIndex != TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().currentIndex && otherCell.isTunnel) {
+                            if (otherCell.partySlot == null && otherCell.enemySlot == null) {
                                 specialButton.MakeInteractable();
                             } else {specialButton.MakeUninteractable();}
                             // Only the first other tunnel cell found is checked.

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class SpecialTileButton : MonoBehaviour
 {
-    private int currentIndex;
+    private int currentTileIndex;
     private string effectText;
 
     //for mushroom 
@@ -16,7 +16,7 @@ public class SpecialTileButton : MonoBehaviour
     public void ActivateButton(int tileIndex)
     {
         //store the index for the event
-        currentIndex = tileIndex;
+        currentTileIndex = tileIndex;
 
         // Re-enables the Button component, which UseMushroom disables; interactable is a separate
         // flag used by tunnels.
@@ -41,12 +41,12 @@ public class SpecialTileButton : MonoBehaviour
     {
         //depending on the tile, have to do different things
 
-        if(currentIndex == 0)
+        if(currentTileIndex == 0)
         {
             UseMushroom();
         }
 
-        if(currentIndex == 2)
+        if(currentTileIndex == 2)
         {
             UseTunnel();
         }
@@ -110,27 +110,27 @@ public class SpecialTileButton : MonoBehaviour
             }
         }
 
-        foreach (var playerCell in TurnManager.instance.currentGridManager.cellArray)
+        foreach (var tunnelCell in TurnManager.instance.currentGridManager.cellArray)
         {
             // Takes the first other tunnel in cellArray order; with several tunnels the rest are
             // never chosen.
-            if (playerCell.cellIndex != TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().currentIndex && playerCell.isTunnel == true)
+            if (tunnelCell.cellIndex != TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().currentIndex && tunnelCell.isTunnel == true)
             {
                 //move the player to this position
-                TurnManager.instance.currentPlayer.transform.position = playerCell.transform.position;
-                TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().positionHighlighter.transform.position = playerCell.transform.position;
-                TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().currentIndex = playerCell.cellIndex;
+                TurnManager.instance.currentPlayer.transform.position = tunnelCell.transform.position;
+                TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().positionHighlighter.transform.position = tunnelCell.transform.position;
+                TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>().currentIndex = tunnelCell.cellIndex;
 
                 TurnManager.instance.currentPlayer.GetComponent<CombatMenu>().ActionPhase();
 
                 //assign the cell new values
-                playerCell.partySlot = TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>();
+                tunnelCell.partySlot = TurnManager.instance.currentPlayer.GetComponent<PlayerMovement>();
                 // The button goes non-interactable after one use until MakeInteractable turns it
                 // back on.
                 gameObject.GetComponent<Button>().interactable = false;
 
                 //make sure mouse highlighter updates to the right one
-                MouseInput.instance.currentPlayerHighlighter.transform.position = playerCell.transform.position;
+                MouseInput.instance.currentPlayerHighlighter.transform.position = tunnelCell.transform.position;
 
                 break;
             }

@@ -1,14 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// Reveals the party icons, their abilities and the inventory, and turns icons into heal
+/// targets while a berry is being used.
+/// </summary>
 public class UpdateStatsScreen : MonoBehaviour {
     
     public bool statsScreenUp;
     public GameObject useItemPanel;
-    /// <summary>
-    /// Reveals the party icons, their abilities and the inventory, and turns icons into heal
-    /// targets while a berry is being used.
-    /// </summary>
     public GameObject itemDescriptionPanel;
     public GameObject abilityPanel;
     public InventorySlot selectedSlot;
@@ -58,15 +58,15 @@ public class UpdateStatsScreen : MonoBehaviour {
 
         // Only the first highlighted slot shows its description; the break stops later slots from
         // hiding the panel again.
-        InventorySlot[] slot = GetComponentsInChildren<InventorySlot>();
-        foreach(InventorySlot slots in slot)
+        InventorySlot[] slots = GetComponentsInChildren<InventorySlot>();
+        foreach(InventorySlot slot in slots)
         {
-            if(slots.GetComponent<HoverItem>().highlighting == true)
+            if(slot.GetComponent<HoverItem>().highlighting == true)
             {
                 itemDescriptionPanel.SetActive(true);
                 // The panel sits 150 px left of and 75 px above the cursor.
                 itemDescriptionPanel.transform.position = new Vector3(Input.mousePosition.x - 150, Input.mousePosition.y + 75, Input.mousePosition.z);
-                itemDescriptionPanel.GetComponentInChildren<Text>().text = slots.heldItem.itemDesc;
+                itemDescriptionPanel.GetComponentInChildren<Text>().text = slot.heldItem.itemDesc;
                break;
             }
             else
@@ -157,25 +157,25 @@ public class UpdateStatsScreen : MonoBehaviour {
         
         if(item.itemID == 0)
         {
-            HoverIcon[] icon = GetComponentsInChildren<HoverIcon>();
+            HoverIcon[] icons = GetComponentsInChildren<HoverIcon>();
 
-            foreach(HoverIcon ico in icon)
+            foreach(HoverIcon icon in icons)
             {
-                ico.healMode = true;
+                icon.healMode = true;
                 foreach(Partymember memb in PartyDatabase.instance.members)
                 {
-                    if (memb.memberID == ico.id)
+                    if (memb.memberID == icon.id)
                     {
                         //if they are dead, intereact with them
                         if(memb.memberCurrentHealth == 0)
                         {
-                            ico.GetComponent<PolygonCollider2D>().enabled = true;
-                            ico.GetComponent<Image>().enabled = true;
+                            icon.GetComponent<PolygonCollider2D>().enabled = true;
+                            icon.GetComponent<Image>().enabled = true;
                         }
                         else
                         {
-                            ico.GetComponent<PolygonCollider2D>().enabled = false;
-                            ico.GetComponent<Image>().enabled = false;
+                            icon.GetComponent<PolygonCollider2D>().enabled = false;
+                            icon.GetComponent<Image>().enabled = false;
                         }
                     }
                 }
@@ -187,25 +187,25 @@ public class UpdateStatsScreen : MonoBehaviour {
         // anyone.
         if (item.itemID == 1)
         {
-            HoverIcon[] icon = GetComponentsInChildren<HoverIcon>();
+            HoverIcon[] icons = GetComponentsInChildren<HoverIcon>();
 
-            foreach (HoverIcon ico in icon)
+            foreach (HoverIcon icon in icons)
             {
-                ico.healMode = true;
+                icon.healMode = true;
                 foreach (Partymember memb in PartyDatabase.instance.members)
                 {
-                    if (memb.memberID == ico.id)
+                    if (memb.memberID == icon.id)
                     {
                         //if their current health is less than max health and can actually be healed, interact with them
                         if(memb.memberCurrentHealth < memb.memberHealth && memb.memberCurrentHealth > 0)
                         {
-                            ico.GetComponent<PolygonCollider2D>().enabled = true;
-                            ico.GetComponent<Image>().enabled = true;
+                            icon.GetComponent<PolygonCollider2D>().enabled = true;
+                            icon.GetComponent<Image>().enabled = true;
                         }
                         else
                         {
-                            ico.GetComponent<PolygonCollider2D>().enabled = false;
-                            ico.GetComponent<Image>().enabled = false;
+                            icon.GetComponent<PolygonCollider2D>().enabled = false;
+                            icon.GetComponent<Image>().enabled = false;
                         }
                     }
                 }
