@@ -178,13 +178,12 @@ public class CombatManager : MonoBehaviour
             }
         }
 
-        foreach (SingleCell ob in startingPositions)
+        foreach (SingleCell cell in startingPositions)
         {
             // tempBorders is built in the same order as startingPositions, so border i marks start
             // cell i.
-            GameObject clone = Instantiate(walkRangeBorder, ob.transform.position,
-                currentGridGenerator.transform.rotation);
-            tempBorders.Add(clone);
+            tempBorders.Add(Instantiate(walkRangeBorder, cell.transform.position,
+                currentGridGenerator.transform.rotation));
         }
         waitingForPlayerInput = true;
 

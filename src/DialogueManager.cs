@@ -64,8 +64,7 @@ public class DialogueManager : MonoBehaviour
         }
 
         // Any index not handled above, including 16 when allowed, falls through to PlayDialogue.
-        PlayDialogue diaScript2 = GetComponent<PlayDialogue>();
-        diaScript2.StartDialogue();
+        GetComponent<PlayDialogue>().StartDialogue();
     }
 
     //Called when dialogue has been played and it is a model swap (or making the model appear)

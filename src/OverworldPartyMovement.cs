@@ -11,8 +11,7 @@ public class OverworldPartyMovement : MonoBehaviour
 
     void Start()
     {
-        GameObject players = GameObject.FindGameObjectWithTag("Player");
-        player = players.transform;
+        player = GameObject.FindGameObjectWithTag("Player").transform;
 
         agent = GetComponent<NavMeshAgent>();
         anim = GetComponentInChildren<Animator>();

@@ -47,8 +47,7 @@ public class PlayerAttacks : MonoBehaviour
                 {
                     cellsInAttackRange.Add(cell);
 
-                    GameObject temp = Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
-                    tempBorders.Add(temp);
+                    tempBorders.Add(Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
 
                     waitingForAttackInput = true;
                 }
@@ -67,8 +66,7 @@ public class PlayerAttacks : MonoBehaviour
                 {
                     cellsInAttackRange.Add(cell);
 
-                    GameObject temp = Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation);
-                    tempBorders.Add(temp);
+                    tempBorders.Add(Instantiate(attackRangePrefab, cell.transform.position, TurnManager.instance.currentGridManager.transform.rotation));
 
                     waitingForAttackInput = true;
                 }
