@@ -22,7 +22,7 @@ public class CombatMenu : MonoBehaviour
         HexCombatMenu menuScript = combatMenu.GetComponent<HexCombatMenu>();
         TurnManager.instance.combatManager.cameraPoint.transform.position = cameraPoint.transform.position;
 
-        menuScript.currentPlayer = this.transform.gameObject;
+        menuScript.currentPlayer = gameObject;
         menuScript.menuUp = true;
         combatMenu.SetActive(true);
 

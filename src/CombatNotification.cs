@@ -30,7 +30,7 @@ public class CombatNotification : MonoBehaviour
 
     void DestroyNotification()
     {
-        Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 
 }

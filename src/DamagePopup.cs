@@ -18,6 +18,6 @@ public class DamagePopup : MonoBehaviour
 
     void DestroyPopup()
     {
-        Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 }

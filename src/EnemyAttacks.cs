@@ -56,7 +56,7 @@ public class EnemyAttacks : MonoBehaviour
         {
             if (cell.partySlot != null)
             {
-                if(cell.partySlot.GetComponent<PlayerMovement>().isStealthed == false)
+                if(cell.partySlot.isStealthed == false)
                 {
                     enemyMovement.animalModel.transform.LookAt(cell.transform.position);
                     anim.SetBool("isAttacking", true);

@@ -146,7 +146,7 @@ public class EnemyMovement : MonoBehaviour
 		partyPositions.Clear(); // Party members may have moved since this enemy's last turn
 		foreach (SingleCell cell in TurnManager.instance.currentGridManager.cellArray) // Cycle through each cell in the room
 		{
-			if (cell.partySlot != null && !cell.partySlot.GetComponent<PlayerMovement>().isStealthed) // If there is a party member that can be targeted
+			if (cell.partySlot != null && !cell.partySlot.isStealthed) // If there is a party member that can be targeted
 			{
 				partyPositions.Add(cell); // Add it as a potential target
 			}
@@ -243,12 +243,12 @@ public class EnemyMovement : MonoBehaviour
 
 		foreach (SingleCell cell in TurnManager.instance.currentGridManager.cellArray)
 		{
-			if (cell.cellIndex == enemy.GetComponent<EnemyMovement>().currentIndex)
+			if (cell.cellIndex == enemy.currentIndex)
             {
 				enemyCube = cell.cellcubeCoordinates;
 				print(enemyCube);
 			}
-			if (cell.cellIndex == partyMember.GetComponent<PlayerMovement>().currentIndex)
+			if (cell.cellIndex == partyMember.currentIndex)
 			{
 				partyCube = cell.cellcubeCoordinates;
 				print(partyCube);
@@ -374,7 +374,7 @@ public class EnemyMovement : MonoBehaviour
 			// The cells swap enemySlot only when the walk ends, so other enemies see this enemy at
 			// its start cell until it arrives.
 			startCell.enemySlot = null; // Default, free up space for movement now done from original cell
-			destinationCell.enemySlot = transform.GetComponent<EnemyMovement>(); // But mark space enemy is now in new cell
+			destinationCell.enemySlot = this; // But mark space enemy is now in new cell
 
 			EnemyAttacks enemy = GetComponent<EnemyAttacks>();
 			// Stopping in long grass costs one speed until the enemy's next move starts.

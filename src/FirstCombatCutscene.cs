@@ -198,7 +198,7 @@ public class FirstCombatCutscene : MonoBehaviour
         if (direction.magnitude > 1f)
         {
             wolfAnim.SetBool("isMoving", true);
-            enemyWolf.transform.transform.Translate(direction.normalized * Time.deltaTime * 12);
+            enemyWolf.transform.Translate(direction.normalized * Time.deltaTime * 12);
             enemyWolf.transform.GetChild(0).eulerAngles = new Vector3(0, 270, 0);
         }
         else

@@ -83,7 +83,7 @@ public class SpecialTileButton : MonoBehaviour
         {
             if (hit.transform.tag == "CombatMushroom")
             {
-                Object.Destroy(hit.transform.gameObject);
+                Destroy(hit.transform.gameObject);
             }
         }
 
