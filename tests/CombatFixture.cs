@@ -340,7 +340,7 @@ public class CombatFixture
         GameObject panel = pause.victoryScreen = Obj("VictoryPanel", pause.gameObject, false);
         victory.panelOb = panel;
         victory.portraitReference = bars;
-        victory.healthbars = Many<Image>("Member", panel, 3).Select(i => { Add<Image>("Portrait", i.gameObject); return i.gameObject; }).ToArray();
+        victory.healthbars = Many<Image>("Member", panel, 3).Select(member => { Add<Image>("Portrait", member.gameObject); return member.gameObject; }).ToArray();
         victory.healthRings = Many<Image>("Ring", panel, 3);
         victory.diedImage = Many<Image>("Died", panel, 3);
         victory.nameHealthText = Many<Text>("NameHealth", panel, 6);

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J23-J25: dialogue triggers, cutscenes, and played dialogue restored on load.</summary>
+/// <summary>Dialogue triggers, cutscenes, and played dialogue restored on load.</summary>
 public class DialogueTests : GameTest
 {
     GameObject player, bubble, tip;

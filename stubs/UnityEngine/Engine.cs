@@ -176,7 +176,7 @@ namespace UnityEngine
 
         static IEnumerable<GameObject> Tree(GameObject root)
         {
-            yield return root.gameObject;
+            yield return root;
             foreach (Transform child in root.transform.children.ToList())
                 foreach (GameObject g in Tree(child.gameObject)) yield return g;
         }

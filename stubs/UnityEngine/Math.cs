@@ -210,7 +210,7 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        /// <summary>Stand-in's own: the host seeds the generator.</summary>
+        /// <summary>Seeds the generator, so a run's random picks can repeat.</summary>
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
         /// <summary>min inclusive, max exclusive; min when max is not above it.</summary>
