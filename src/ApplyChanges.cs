@@ -72,32 +72,9 @@ public class ApplyChanges : MonoBehaviour
             PlayerPrefs.SetInt("resIndex", resolutionDropdown.storedIndex);
         }
 
-        if (fullscreenToggle.isFullscreen)
-        {
-            PlayerPrefs.SetInt("isFullscreen", 1);
-        }
-        else
-        {
-            PlayerPrefs.SetInt("isFullscreen", 0);
-        }
-
-        if (horizontalInversion.isInverted)
-        {
-            PlayerPrefs.SetInt("hInverted", 1);
-        }
-        else
-        {
-            PlayerPrefs.SetInt("hInverted", 0);
-        }
-
-        if (verticalInversion.isInverted)
-        {
-            PlayerPrefs.SetInt("vInverted", 1);
-        }
-        else
-        {
-            PlayerPrefs.SetInt("vInverted", 0);
-        }
+        PlayerPrefs.SetInt("isFullscreen", fullscreenToggle.isFullscreen ? 1 : 0);
+        PlayerPrefs.SetInt("hInverted", horizontalInversion.isInverted ? 1 : 0);
+        PlayerPrefs.SetInt("vInverted", verticalInversion.isInverted ? 1 : 0);
 
         Screen.SetResolution(PlayerPrefs.GetInt("resx"), PlayerPrefs.GetInt("resy"), fullscreenToggle.isFullscreen);
 
