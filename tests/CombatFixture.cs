@@ -20,7 +20,6 @@ public class CombatFixture
 {
     public const int Width = 5, Height = 4;
     public static readonly Vector3 PlayerAt = new Vector3(0, 0, -20);
-    static readonly string[] AbilityNames = { "Stealth", "Alpha Howl", "Deadly Swoop", "Burrow", "Clear Mind", "Poison", "Tunnel", "Quill Shield", "Shrill Bark" };
     static readonly Func<GameObject, BaseAbility>[] AddAbility = { g => g.AddComponent<FoxAbility>(), g => g.AddComponent<WolfAbility>(),
         g => g.AddComponent<HawkAbility>(), g => g.AddComponent<BadgerAbility>(), g => g.AddComponent<OwlAbility>(), g => g.AddComponent<SnakeAbility>(),
         g => g.AddComponent<MoleAbility>(), g => g.AddComponent<HedgehogAbility>(), g => g.AddComponent<RoeAbility>() };
@@ -157,13 +156,6 @@ public class CombatFixture
         Host.Step();
     }
 
-    static GameObject Square(GameObject go)
-    {
-        go.AddComponent<Image>();
-        go.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-25, -25), new Vector2(25, -25), new Vector2(25, 25), new Vector2(-25, 25) };
-        return go;
-    }
-
     static T[] Many<T>(string name, GameObject parent, int count) where T : Component =>
         Enumerable.Range(0, count).Select(i => Add<T>(name + i, parent)).ToArray();
 
@@ -188,7 +180,7 @@ public class CombatFixture
         prefab.AddComponent<CombatMenu>().cameraPoint = Obj("CameraPoint", prefab).transform;
         prefab.AddComponent<StatusEffects>();
         prefab.AddComponent<FocusCounter>();
-        AddAbility[id](prefab).abilityName = AbilityNames[id];
+        AddAbility[id](prefab).abilityName = Abilities[id];
         prefab.AddComponent<AudioSource>();
         prefab.AddComponent<AnimalAudio>();
         return prefab;
@@ -260,7 +252,7 @@ public class CombatFixture
         Obj("BackRight", back);
         for (int id = 0; id < 10; id++)
         {
-            GameObject button = Square(Obj(HexNames[id], id < 6 ? main : id == 6 ? back : focus, at: new Vector3(40 + 70 * id, 540)));
+            GameObject button = UiSquare(Obj(HexNames[id], id < 6 ? main : id == 6 ? back : focus, at: new Vector3(40 + 70 * id, 540)));
             if (id == 0) button.AddComponent<MovePlayerButton>();
             if (id == 1) button.AddComponent<AttackButton>();
             if (id == 2)
@@ -316,7 +308,7 @@ public class CombatFixture
         ui.healthbars = new GameObject[6];
         for (int i = 0; i < 6; i++)
         {
-            GameObject bar = ui.healthbars[i] = Square(Obj("HealthBar" + i, ui.gameObject, false, at: new Vector3(980, 40 + 60 * i)));
+            GameObject bar = ui.healthbars[i] = UiSquare(Obj("HealthBar" + i, ui.gameObject, false, at: new Vector3(980, 40 + 60 * i)));
             Obj("TurnMarker", bar);
             Add<Image>("Portrait", bar);
             Add<Image>("Frame", bar);
@@ -363,7 +355,7 @@ public class CombatFixture
         dragIcons = new DragIcon[Animals.Length];
         for (int i = 0; i < Animals.Length; i++)
         {
-            dragIcons[i] = Square(Obj(Animals[i] + "Icon", panel, at: new Vector3(100 + 60 * i, 400))).AddComponent<DragIcon>();
+            dragIcons[i] = UiSquare(Obj(Animals[i] + "Icon", panel, at: new Vector3(100 + 60 * i, 400))).AddComponent<DragIcon>();
             dragIcons[i].id = i;
         }
         EnterCombatButton enter = Obj("EnterCombat", panel).AddComponent<EnterCombatButton>();

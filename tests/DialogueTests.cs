@@ -53,9 +53,7 @@ public class DialogueTests : GameTest
     {
         DialogueCheck check = World.DialogueTrigger(index);
         check.transform.position = new Vector3(0, 0, z);
-        BoxCollider box = check.gameObject.AddComponent<BoxCollider>();
-        box.size = new Vector3(3, 3, 3);
-        box.isTrigger = true;
+        World.Trigger(check.gameObject, 3);
         return check.gameObject.AddComponent<T>();
     }
 

@@ -16,15 +16,8 @@ public class TurnTests : GameTest
         return enemy;
     }
 
-    static readonly Vector2[] Square = { new Vector2(-25, -25), new Vector2(25, -25), new Vector2(25, 25), new Vector2(-25, 25) };
-
-    static T Ui<T>(string name, GameObject parent, float x, float y) where T : Component
-    {
-        GameObject go = World.Obj(name, parent, at: new Vector3(x, y));
-        go.AddComponent<UnityEngine.UI.Image>();
-        go.AddComponent<PolygonCollider2D>().points = Square;
-        return go.AddComponent<T>();
-    }
+    static T Ui<T>(string name, GameObject parent, float x, float y) where T : Component =>
+        World.UiSquare(World.Obj(name, parent, at: new Vector3(x, y))).AddComponent<T>();
 
     /// <summary>
     /// The combat inventory (CurrentInventory.combatInventoryUI: twelve slots from (600, 300), 60 px

@@ -13,7 +13,7 @@ public static class World
     public static readonly string[] Animals = { "Fox", "Wolf", "Hawk", "Badger", "Owl", "Viper", "Mole", "Hedgehog", "Roe" };
     public static readonly string[] Followers = { "OverworldWolfCub", "OverworldGreyWolf", "OverworldHawk", "OverworldBadger",
         "OverworldOwl", "OverworldViper", "OverworldMole", "OverworldHedgehog", "OverworldRoe" };
-    static readonly string[] Abilities = { "Stealth", "Alpha Howl", "Deadly Swoop", "Burrow", "Clear Mind", "Poison", "Tunnel", "Quill Shield", "Shrill Bark" };
+    public static readonly string[] Abilities = { "Stealth", "Alpha Howl", "Deadly Swoop", "Burrow", "Clear Mind", "Poison", "Tunnel", "Quill Shield", "Shrill Bark" };
 
     /// <summary>An object at local position at (under parent if given).</summary>
     public static GameObject Obj(string name, GameObject parent = null, bool active = true, string tag = "Untagged", Vector3 at = default)
@@ -29,7 +29,8 @@ public static class World
         return go;
     }
 
-    static void Trigger(GameObject go, float size)
+    /// <summary>A trigger box of that size on go.</summary>
+    public static void Trigger(GameObject go, float size)
     {
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = new Vector3(size, size, size);
@@ -253,7 +254,8 @@ public static class World
         return stats;
     }
 
-    static GameObject UiSquare(GameObject go)
+    /// <summary>A UI image with a 50 px square collider in screen pixels.</summary>
+    public static GameObject UiSquare(GameObject go)
     {
         go.AddComponent<Image>();
         go.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-25, -25), new Vector2(25, -25), new Vector2(25, 25), new Vector2(-25, 25) };
