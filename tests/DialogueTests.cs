@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -334,13 +332,12 @@ public class DialogueTests : GameTest
         Host.LoadScene("Main Menu");
         World.SaveManager();
         Host.Step();
-        using (FileStream file = File.Create(SavePath("Slot1.fox")))
-            new BinaryFormatter().Serialize(file, new PlayerData
-            {
-                loadedLevelName = "Level One", checkPointID = 1, dialogueDone = new List<bool> { true, false, true },
-                followerIds = new List<int> { 3 }, fightsDone = new List<bool>(), partyMembersCollected = new List<bool>(),
-                inventoryIds = new List<int>(), berriesCollected = new List<bool>(),
-            });
+        WriteSave(1, new PlayerData
+        {
+            loadedLevelName = "Level One", checkPointID = 1, dialogueDone = new List<bool> { true, false, true },
+            followerIds = new List<int> { 3 }, fightsDone = new List<bool>(), partyMembersCollected = new List<bool>(),
+            inventoryIds = new List<int>(), berriesCollected = new List<bool>(),
+        });
 
         SaveManager.instance.LoadGame("1.fox");
         Host.Run(0.1f);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -40,13 +39,6 @@ public abstract class MenuTest : GameTest
     protected static GameObject Child(string slot, int index) => Find(slot).transform.GetChild(index).gameObject;
 
     protected static string Label(string slot, int index) => Child(slot, index).GetComponent<Text>().text;
-
-    protected void WriteSave(int slot, PlayerData data)
-    {
-        Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
-        using FileStream file = File.Create(SavePath("Slot" + slot + ".fox"));
-        new BinaryFormatter().Serialize(file, data);
-    }
 }
 
 public class MainMenuTests : MenuTest
@@ -86,11 +78,8 @@ public class MainMenuTests : MenuTest
         SaveManager.instance.localGameComplete = true;
         Press("NewGameSlot1");
         Assert.Equal((0f, false), (SaveManager.instance.localGameHours, SaveManager.instance.localGameComplete));
-        using (FileStream file = File.OpenRead(SavePath("Slot1.fox")))
-        {
-            PlayerData data = (PlayerData)new BinaryFormatter().Deserialize(file);
-            Assert.Equal(("- Tutorial Grove -", "Level One"), (data.checkPointName, data.loadedLevelName));
-        }
+        PlayerData data = ReadSave(1);
+        Assert.Equal(("- Tutorial Grove -", "Level One"), (data.checkPointName, data.loadedLevelName));
         Assert.Equal("PrologueScene", SceneManager.GetActiveScene().name);
         Assert.Empty(Host.Errors);
     }

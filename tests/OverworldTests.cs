@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -19,8 +17,6 @@ public class OverworldTests : GameTest
         box.isTrigger = trigger;
         return go;
     }
-
-    PlayerData Slot1() { using (FileStream f = File.OpenRead(SavePath("Slot1.fox"))) return (PlayerData)new BinaryFormatter().Deserialize(f); }
 
     /// <summary>A level's database and fox at the origin, its "Black Screen" fade and an exit at x 10 to the next level.</summary>
     static void LevelWithExit(string next)
@@ -217,7 +213,7 @@ public class OverworldTests : GameTest
         PartyDatabase.instance.members[1].inParty = true;
         WalkOut();
         Assert.Equal("Overworld", Scene);
-        PlayerData saved = Slot1();
+        PlayerData saved = ReadSave(1);
         Assert.Equal(("Level Three", "- Den Entrance -", 1), (saved.loadedLevelName, saved.checkPointName, saved.checkPointID));
         Assert.Equal(new[] { true, true, false }, saved.partyMembersCollected.GetRange(0, 3));
         Assert.False(saved.isGameComplete);
@@ -227,7 +223,7 @@ public class OverworldTests : GameTest
         GameObject.Find("Black Screen").GetComponent<FadeScript>().fadeTime = 0.3f; // a step that doesn't divide 1
         WalkOut();
         Assert.Equal("Credits", Scene);
-        saved = Slot1();
+        saved = ReadSave(1);
         Assert.Equal(("Level Three", "- Wolf Den Center -", 9), (saved.loadedLevelName, saved.checkPointName, saved.checkPointID));
         Assert.True(saved.isGameComplete);
         Assert.Empty(Host.Errors);
@@ -236,13 +232,12 @@ public class OverworldTests : GameTest
     [Fact]
     public void J18_LevelSelectMap_MarkersFromSave_PendingLevelLoadsWithPartyInventoryFollowers()
     {
-        Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
         PlayerData pending = new PlayerData
         {
             loadedLevelName = "Level Two", gameMinutes = 30, checkPointID = 1, checkPointName = "- Den Entrance -",
             partyMembersCollected = new List<bool> { true, false, true }, inventoryIds = new List<int> { 2, 3 }, followerIds = new List<int> { 0 },
         };
-        using (FileStream file = File.Create(SavePath("Slot1.fox"))) new BinaryFormatter().Serialize(file, pending);
+        WriteSave(1, pending);
         World.FollowerPrefabs();
         World.OnLoad("Level Two", () => { World.Level(Vector3.zero); World.RespawnPoint(1, new Vector3(30, 0, 5)); });
         Host.LoadScene("Overworld");
@@ -293,7 +288,7 @@ public class OverworldTests : GameTest
         Assert.Equal(new[] { 2, 3 }, CurrentInventory.instance.currentItems.GetRange(0, 2).ConvertAll(i => i.itemID));
         Assert.Equal("OverworldWolfCub(Clone)", Assert.Single(player.GetComponent<OverworldFollowers>().followers).name);
         Assert.Equal("Autosave complete!", ActionNotification.instance.GetComponent<Text>().text);
-        Assert.Equal(new List<int> { 0 }, Slot1().followerIds);
+        Assert.Equal(new List<int> { 0 }, ReadSave(1).followerIds);
         Assert.Empty(Host.Errors);
     }
 

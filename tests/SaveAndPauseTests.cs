@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +7,6 @@ public class SaveAndPauseTests : GameTest
     [Fact]
     public void J05_LoadSlot_PlacesPlayerAtCheckpointAndRestoresProgress()
     {
-        Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
         PlayerData saved = new PlayerData
         {
             loadedLevelName = "Level One", gameMinutes = 12, gameHours = 1, checkPointID = 2, checkPointName = "- Riverbank -", isGameComplete = true,
@@ -17,7 +14,7 @@ public class SaveAndPauseTests : GameTest
             partyMembersCollected = new List<bool> { true, true, false, true, false, false, false, false, false },
             inventoryIds = new List<int> { 1, 0 }, berriesCollected = new List<bool> { true, false }, followerIds = new List<int> { 0 },
         };
-        using (FileStream file = File.Create(SavePath("Slot2.fox"))) new BinaryFormatter().Serialize(file, saved);
+        WriteSave(2, saved);
         World.FollowerPrefabs();
         World.OnLoad("Level One", () =>
         {
@@ -108,8 +105,7 @@ public class SaveAndPauseTests : GameTest
         Assert.False(menu.restPanel.activeSelf);
         World.Click("SaveSlot2");
 
-        PlayerData data;
-        using (FileStream file = File.OpenRead(SavePath("Slot2.fox"))) data = (PlayerData)new BinaryFormatter().Deserialize(file);
+        PlayerData data = ReadSave(2);
         Assert.Equal(("Level One", 3, "- Old Oak -"), (data.loadedLevelName, data.checkPointID, data.checkPointName));
         Assert.Equal(9, data.partyMembersCollected.Count);
         Assert.True(menu.restPanel.activeSelf && !menu.savePanel.activeSelf);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,19 @@ public abstract class GameTest : IDisposable
     }
 
     protected string SavePath(string file) => Path.Combine(dataPath, "saves", file);
+
+    protected void WriteSave(int slot, PlayerData data)
+    {
+        Directory.CreateDirectory(Path.Combine(dataPath, "saves"));
+        using FileStream file = File.Create(SavePath("Slot" + slot + ".fox"));
+        new BinaryFormatter().Serialize(file, data);
+    }
+
+    protected PlayerData ReadSave(int slot)
+    {
+        using FileStream file = File.OpenRead(SavePath("Slot" + slot + ".fox"));
+        return (PlayerData)new BinaryFormatter().Deserialize(file);
+    }
 
     public void Dispose()
     {
